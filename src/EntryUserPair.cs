@@ -1,0 +1,9 @@
+/// <summary>
+/// Pairs a leaderboard definition with the player it belongs to.
+/// </summary>
+public class EntryUserPair
+{
+  public LeaderboardDefinition Entry;
+
+  public PlayerInfo Player;
+}

@@ -1,0 +1,184 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+
+/// <summary>
+/// Posts form fields and JPEG screenshots as multipart/form-data, blocking the caller until the
+/// response is read or the request fails.
+/// </summary>
+internal class FeedbackSender
+{
+	/// <summary>
+	/// Holds the body as byte chunks so its exact length is known before any byte is written to the
+	/// request.
+	/// </summary>
+	public class MultipartBody
+	{
+		private static System.Func<byte[], int> lengthSelector;
+
+		private LinkedList<byte[]> chunks = new LinkedList<byte[]>();
+
+		public void Append(byte[] data)
+		{
+			chunks.AddLast(data);
+		}
+
+		public int TotalLength
+		{
+			get
+			{
+                LinkedList<byte[]> allChunks = chunks;
+                if (lengthSelector == null)
+                {
+                    lengthSelector = new System.Func<byte[], int>(GetLength);
+                }
+                // Sums the chunk lengths; an empty body gives 0.
+                return allChunks.Sum(lengthSelector);
+			}
+		}
+
+		public void WriteTo(System.IO.Stream stream)
+		{
+			foreach (byte[] item in chunks)
+			{
+				stream.Write(item, 0, item.Length);
+			}
+		}
+
+		private static int GetLength(byte[] chunk)
+		{
+			return chunk.Length;
+		}
+	}
+
+	private const int BufferSize = 1024;
+
+	private const int TimeoutMs = 30000;
+
+	private static MultipartBody body;
+
+	private static System.Action<string> callback;
+
+	public static ManualResetEvent DoneEvent = new ManualResetEvent(false);
+
+	public FeedbackSender()
+	{
+	}
+
+	private static void OnTimeout(object state, bool timedOut)
+	{
+		if (timedOut)
+		{
+			System.Net.HttpWebRequest httpWebRequest = state as System.Net.HttpWebRequest;
+			if (httpWebRequest != null)
+			{
+				httpWebRequest.Abort();
+			}
+		}
+	}
+
+	public static void SendFeedback(string url, IList<byte[]> screenshots, System.Collections.Specialized.NameValueCollection fields, System.Action<string> onComplete)
+	{
+		try
+		{
+			
+			callback = onComplete;
+			// The boundary is a dash run plus the current tick count in hex, so ticks of 255 end
+			// it with "ff". It must not occur inside any field value or image bytes.
+			string text = "----------------------------" + System.DateTime.Now.Ticks.ToString("x");
+			System.Net.HttpWebRequest httpWebRequest = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(url);
+			httpWebRequest.ContentType = "multipart/form-data; boundary=" + text;
+			httpWebRequest.Method = "POST";
+			httpWebRequest.KeepAlive = true;
+			body = new MultipartBody();
+			// Each part starts with CRLF and the boundary; {0} is the field name and {1} its
+			// value.
+			string text2 = "\r\n--" + text + "\r\nContent-Disposition: form-data; name=\"{0}\";\r\n\r\n{1}";
+			foreach (string item in fields.Keys)
+			{
+				string s = string.Format(text2, item, fields[item]);
+				byte[] fieldBytes = System.Text.Encoding.UTF8.GetBytes(s);
+				body.Append(fieldBytes);
+			}
+			string format = "\r\n--" + text + "\r\nContent-Disposition: form-data; name=\"{0}\"; filename=\"{1}\"\r\nContent-Type: image/jpeg\r\n\r\n";
+			int num = 0;
+			foreach (byte[] screenshot in screenshots)
+			{
+				// Every screenshot uses the field name "upfile"; only the file name is numbered:
+				// screenshot_0.jpg, screenshot_1.jpg, and so on.
+				string s2 = string.Format(format, "upfile", "screenshot_" + num + ".jpg");
+				byte[] headerBytes = System.Text.Encoding.UTF8.GetBytes(s2);
+				body.Append(headerBytes);
+				body.Append(screenshot);
+				num++;
+			}
+			// The closing delimiter ends in "--" and has to be the last chunk.
+			body.Append(System.Text.Encoding.UTF8.GetBytes("\r\n--" + text + "--"));
+			// Set before the request stream is requested; it must equal the byte count WriteTo
+			// writes.
+			httpWebRequest.ContentLength = body.TotalLength;
+			WebFetchState fetchState = new WebFetchState();
+			fetchState.HttpRequest = httpWebRequest;
+			System.IAsyncResult asyncResult = httpWebRequest.BeginGetRequestStream(OnRequestStream, fetchState);
+			System.Threading.ThreadPool.RegisterWaitForSingleObject(asyncResult.AsyncWaitHandle, OnTimeout, httpWebRequest, TimeoutMs, true);
+			callback = onComplete;
+			DoneEvent.WaitOne();
+			callback(fetchState.TextBuilder.ToString());
+
+		}
+		catch (System.Net.WebException ex)
+		{
+			callback("Connection to server failed.\nMessage: " + ex.Message);
+		}
+		catch (System.Exception ex2)
+		{
+			callback("Sending feedback failed.\nMessage: " + ex2.Message);
+		}
+	}
+
+	private static void OnRequestStream(System.IAsyncResult result)
+	{
+		try
+		{
+			WebFetchState fetchState = (WebFetchState)result.AsyncState;
+			System.Net.HttpWebRequest request = fetchState.HttpRequest;
+			System.IO.Stream requestStream = request.EndGetRequestStream(result);
+			using (System.IO.Stream stream = request.GetRequestStream())
+			{
+				body.WriteTo(stream);
+				stream.Close();
+			}
+			request.BeginGetResponse(OnResponse, fetchState);
+		}
+		catch (System.Exception)
+		{
+			DoneEvent.Set();
+		}
+	}
+
+	private static void OnResponse(System.IAsyncResult result)
+	{
+		try
+		{
+			WebFetchState fetchState = (WebFetchState)result.AsyncState;
+			System.Net.HttpWebRequest request = fetchState.HttpRequest;
+			fetchState.HttpResponse = (System.Net.HttpWebResponse)request.EndGetResponse(result);
+			System.IO.Stream responseStream = fetchState.HttpResponse.GetResponseStream();
+			System.IO.StreamReader streamReader = new System.IO.StreamReader(responseStream);
+			// Clears earlier text so only this response body is handed to the callback.
+			fetchState.TextBuilder.Length = 0;
+			string text = streamReader.ReadToEnd();
+			fetchState.TextBuilder.Append(text);
+			UnityEngine.Debug.Log("Response: " + text);
+			responseStream.Close();
+			streamReader.Close();
+			fetchState.HttpResponse.Close();
+		}
+		catch (System.Exception)
+		{
+		}
+		// Set even when reading the response threw, so a failed response still releases the
+		// waiting caller.
+		DoneEvent.Set();
+	}
+}

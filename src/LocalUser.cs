@@ -1,0 +1,40 @@
+using System;
+
+
+/// <summary>
+/// Test implementation of <see cref="PlayerProfileBase"/>: pairs with the test methods of the <see cref="LocalUserCache"/> implementation.
+/// </summary>
+/// <see cref="PlayerProfileBase"/>
+public class LocalUser : PlayerProfileBase, FetchedProfile, ILocalUser
+{
+  public LocalUser(string userName, string userId)
+  {
+    Initialize(userId, userName, string.Empty, AvatarKind.None, Pelnevia.Framework.Social.UserLeaderboardIcon.None);
+  }
+
+  public static LocalUser CreateNew()
+  {
+    // Increments and stores the counter before building the user, so each call yields a new id,
+    // starting at 1.
+    int num = EncryptedPlayerPrefs.GetInt("localSocial_playerIndex", 0) + 1;
+    EncryptedPlayerPrefs.SetInt("localSocial_playerIndex", num);
+    return new LocalUser("Player " + num, num.ToString());
+  }
+
+  public static LocalUser LoadCurrent()
+  {
+    int num = EncryptedPlayerPrefs.GetInt("localSocial_playerIndex", 0);
+    // The default name uses counter plus one while the id uses the counter itself, so with a
+    // stored counter of 3 this gives "Player 4" with id "3".
+    return new LocalUser(EncryptedPlayerPrefs.GetString("localSocial_playerName", "Player " + (num + 1)), num.ToString());
+  }
+
+  protected override void SyncRemote(Action<bool> callback)
+  {
+    throw new NotImplementedException();
+  }
+  protected override void RefreshIcon()
+  {
+    throw new NotImplementedException();
+  }
+}
