@@ -8,7 +8,7 @@ public class GameTimeController : MonoBehaviour {
 	
 	static GameTimeController instance;
 	
-	float scale;
+	float scale = 1f;
 	
 	bool isPaused;
 	
@@ -120,9 +120,9 @@ public class GameTimeController : MonoBehaviour {
 			isPaused = paused;
 
 			// A new enumerator instance is not the running one, so this stop does not halt an
-			// earlier transition.
-			StopCoroutine(PauseTransition(paused));
-			StartCoroutine(PauseTransition(paused));
+			// earlier transition. The transition takes the play state, the inverse of paused.
+			StopCoroutine(PauseTransition(!paused));
+			StartCoroutine(PauseTransition(!paused));
 		}
 	}
 

@@ -1,0 +1,8 @@
+/// <summary>
+/// An item of a QuadTree with the bounds it was inserted at.
+/// </summary>
+public struct QuadEntry<T>
+{
+	public T ONPHJJILJEO;
+	public QuadBounds LBFNJJGAPEJ;
+}

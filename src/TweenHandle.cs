@@ -1,0 +1,7 @@
+/// <summary>
+/// Names a running tween for TweenController.StartTween and StopTween.
+/// </summary>
+public struct TweenHandle
+{
+	public int id;
+}
