@@ -64,13 +64,13 @@ public static class MathHelpers
 	}
 	
 	/// <summary>
-	/// Counts decimal digits of the magnitude, treating 0 as one digit. Values of 10^13 or more all
-	/// report 14.
+	/// Counts decimal digits of the magnitude, treating 0 as one digit. long.MinValue is mapped to
+	/// long.MaxValue because negating it overflows.
 	/// </summary>
 	public static int DigitCount64(long value)
 	{
 		if(value < 0)
-			value = (value == int.MinValue) ? int.MaxValue : -value;
+			value = (value == long.MinValue) ? long.MaxValue : -value;
 		if(value < 10) return 1;
 		if(value < 100) return 2;
 		if(value < 1000) return 3;
@@ -84,7 +84,12 @@ public static class MathHelpers
 		if(value < 100000000000) return 11;
 		if(value < 1000000000000) return 12;
 		if(value < 10000000000000) return 13;
-		return 14;
+		if(value < 100000000000000) return 14;
+		if(value < 1000000000000000) return 15;
+		if(value < 10000000000000000) return 16;
+		if(value < 100000000000000000) return 17;
+		if(value < 1000000000000000000) return 18;
+		return 19;
 	}
 
 	/// <summary>
