@@ -124,15 +124,7 @@ public static class GameLog
 
 	private static void Write(System.Exception exception, LogLevel level, LogCategory category, Object context, params object[] args)
 	{
-		// When the exception has a Source, that string is logged in place of the message.
-		if (exception.Source == null)
-		{
-			Write(exception.Message, level, category, context, args);
-		}
-		else
-		{
-			Write(exception.Source, level, category, context, args);
-		}
+		Write(exception.Message, level, category, context, args);
 	}
 
 	private static void Write(string message, LogLevel level, LogCategory category, Object context, params object[] args)

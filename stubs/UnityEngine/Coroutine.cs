@@ -33,6 +33,7 @@ namespace UnityEngine
 		readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		object m_waitingOn;
 		float m_resumeTime;
+		int m_yieldFrame;
 		internal bool m_done;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator root, string method)
@@ -46,12 +47,12 @@ namespace UnityEngine
 		internal bool WaitsForEndOfFrame => !m_done && m_waitingOn is WaitForEndOfFrame;
 		internal bool WaitsForFixedUpdate => !m_done && m_waitingOn is WaitForFixedUpdate;
 
-		/// <summary>Whether what it yielded is over, for a resume after Update.</summary>
+		/// <summary>Whether what it yielded is over, for a resume after Update of a later frame.</summary>
 		internal bool Ready
 		{
 			get
 			{
-				if (m_done) return false;
+				if (m_done || m_yieldFrame == Time.frameCount) return false;
 				switch (m_waitingOn)
 				{
 					case null: return true;
@@ -85,6 +86,7 @@ namespace UnityEngine
 					continue;
 				}
 				m_waitingOn = current;
+				m_yieldFrame = Time.frameCount;
 				if (current is WaitForSeconds w) m_resumeTime = Time.time + w.m_seconds;
 				return;
 			}

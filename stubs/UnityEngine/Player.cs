@@ -134,14 +134,14 @@ namespace UnityEngine.StandIn
 		/// <summary>Sends OnApplicationQuit to every live behaviour.</summary>
 		public static void Quit() => Broadcast("OnApplicationQuit");
 
-		/// <summary>Destroys everything and restarts time and input, so runs stay apart.</summary>
+		/// <summary>Destroys everything and restarts time and input, so runs stay apart. Frame numbers go on counting.</summary>
 		public static void Reset()
 		{
 			foreach (Object o in s_objects.ToList()) { if (o is GameObject g && g.transform.parent == null) g.DestroyNow(); else if (!(o is Component)) o.m_destroyed = true; }
 			s_objects.Clear();
 			s_destroyQueue.Clear();
 			s_keys.Clear(); s_keysDown.Clear(); s_keysUp.Clear(); s_guiEvents.Clear();
-			Time.time = 0f; Time.deltaTime = 0f; Time.frameCount = 0; s_fixedTime = 0f;
+			Time.time = 0f; Time.deltaTime = 0f; s_fixedTime = 0f;
 			MousePosition = Vector3.zero;
 			PlayerPrefs.DeleteAll();
 		}
