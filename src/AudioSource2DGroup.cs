@@ -72,6 +72,15 @@ public class AudioSource2DGroup
 	}
 
 	/// <summary>
+	/// Sets the pitch of the first and the second source.
+	/// </summary>
+	public void SetPitch( float pitch0, float pitch1 )
+	{
+		m_first.pitch = pitch0;
+		m_second.pitch = pitch1;
+	}
+
+	/// <summary>
 	/// Plays the specified audioClipGroup.
 	/// </summary>
 	/// <param name="audioClipGroup">Audio clip group.</param>

@@ -66,7 +66,7 @@ public class CrossfadeAudioSource : MonoBehaviour
 	public void SetPitch( float pitch0, float pitch1 )
 	{
 		m_first.pitch = pitch0;
-		m_second.pitch = pitch0;
+		m_second.pitch = pitch1;
 	}
 	#endregion
 

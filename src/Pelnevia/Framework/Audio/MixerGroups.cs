@@ -48,5 +48,16 @@ namespace Pelnevia.Framework.Audio
 
 		public AudioMixerSnapshot Interface_On { get { return Snapshot( ref m_interfaceOn, m_interface, "On" ); } }
 		public AudioMixerSnapshot Interface_Off { get { return Snapshot( ref m_interfaceOff, m_interface, "Off" ); } }
+
+		/// <summary>
+		/// Fills a missing snapshot from the mixer by name and keeps it in the field.
+		/// </summary>
+		AudioMixerSnapshot Snapshot( ref AudioMixerSnapshot snapshot, AudioMixer mixer, string name )
+		{
+			if ( snapshot == null && mixer != null )
+				snapshot = mixer.FindSnapshot( name );
+
+			return snapshot;
+		}
 	}
 }
