@@ -33,8 +33,6 @@ public class AmbientOcclusion {
 	}
 	
 	public Color CalculateAmbient(Vector3 position, Vector3 normal, bool fastMode){
-		// Fast mode returns white at once, so the fastMode branches below never run.
-		if(fastMode)return Color.white;
 		// Lifts the sample point half a unit off the surface along the normal.
 		position += normal*0.5f;
 		RaycastHit hit;

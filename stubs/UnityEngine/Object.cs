@@ -119,7 +119,7 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			return Player.s_objects.Where(o => !o.m_destroyed && type.IsInstanceOfType(o) &&
-				(o is GameObject g ? g.activeInHierarchy : o is Component c ? c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled) : true)).ToArray();
+				(o is GameObject g ? g.activeInHierarchy : o is Component c ? c.gameObject.activeInHierarchy : true)).ToArray();
 		}
 	}
 

@@ -43,6 +43,7 @@ namespace UnityEngine.StandIn
 			for (s_fixedTime += deltaTime; s_fixedTime >= Time.fixedDeltaTime - 1E-6f; s_fixedTime -= Time.fixedDeltaTime)
 			{
 				Time.deltaTime = Time.fixedDeltaTime;
+				Rigidbody.ClearForces();
 				Broadcast("FixedUpdate");
 				ResumeCoroutines(c => c.WaitsForFixedUpdate);
 			}
@@ -50,7 +51,7 @@ namespace UnityEngine.StandIn
 			Broadcast("Update");
 			ResumeCoroutines(c => c.Ready);
 			Broadcast("LateUpdate");
-			Render?.Invoke();
+			RenderCameras();
 			List<Event> events = s_guiEvents.Count > 0 ? s_guiEvents.ToList() : new List<Event> { new Event { type = EventType.Repaint, mousePosition = MousePosition } };
 			s_guiEvents.Clear();
 			foreach (Event e in events)
@@ -70,8 +71,21 @@ namespace UnityEngine.StandIn
 		/// <summary>Steps the given number of frames of equal length.</summary>
 		public static void Run(int frames, float deltaTime = 0.02f) { for (int i = 0; i < frames; i++) Step(deltaTime); }
 
-		/// <summary>The render pass, set by the rendering part of the stand-in.</summary>
-		internal static Action Render;
+		/// <summary>Per enabled camera: OnWillRenderObject on objects with an enabled renderer, then OnPreRender and OnPostRender on the camera's object.</summary>
+		static void RenderCameras()
+		{
+			foreach (Camera camera in Object.FindObjectsOfType<Camera>().Where(c => c.enabled).OrderBy(c => c.depth))
+			{
+				Camera.current = camera;
+				foreach (Renderer renderer in Object.FindObjectsOfType<Renderer>().Where(r => r.enabled))
+				{
+					foreach (MonoBehaviour b in renderer.GetComponents<MonoBehaviour>()) if (b.enabled) Send(b, "OnWillRenderObject");
+				}
+				foreach (MonoBehaviour b in camera.GetComponents<MonoBehaviour>()) if (b.enabled) Send(b, "OnPreRender");
+				foreach (MonoBehaviour b in camera.GetComponents<MonoBehaviour>()) if (b.enabled) Send(b, "OnPostRender");
+				Camera.current = null;
+			}
+		}
 
 		static void StartIfNew(MonoBehaviour b)
 		{
