@@ -268,9 +268,7 @@ public class GameAnalyticsService : AnalyticsServiceBase
     public void SetUserInfo(string name, int year, Gender gender)
     {
         GameAnalyticsSDK.Events.GA_Setup.SetGender(ConvertGender(gender));
-        // The year argument is subtracted from the current year, so the value passed in is used as
-        // an age: 30 in the year 2000 gives 1970.
-        GameAnalyticsSDK.Events.GA_Setup.SetBirthYear(System.DateTime.Now.Year - year);
+        GameAnalyticsSDK.Events.GA_Setup.SetBirthYear(year);
     }
 
     #endregion Public Members

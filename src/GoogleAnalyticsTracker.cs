@@ -149,9 +149,9 @@ public class GoogleAnalyticsTracker : AnalyticsServiceBase {
 		Vector3 diffPosition = destination - position;
 		diffPosition.y = 0;
 		float rotationY = 0;
-		// If either x or z is zero the rotation stays 0, even for a move straight along one axis.
-		// This also keeps LookRotation away from a zero vector.
-		if (diffPosition.x != 0 && diffPosition.z != 0)
+		// A move with neither x nor z keeps rotation 0, which keeps LookRotation away from a zero
+		// vector.
+		if (diffPosition.x != 0 || diffPosition.z != 0)
 		{
 			rotationY = Quaternion.LookRotation(diffPosition, Vector3.up).eulerAngles.y;
 		}

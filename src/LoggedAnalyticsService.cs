@@ -84,8 +84,6 @@ public class LoggedAnalyticsService : AnalyticsServiceBase
 
     public void TrackEvent(AnalyticsCollection.EventNames eventName, AnalyticsEventData eventData)
     {
-        // Parameters are never cleared here; callers must call ClearParameters or the next
-        // AddParameter calls will report duplicates.
         if (_sampler.ShouldSend(eventData))
         {
             GameLog.Log(LogCategory.Analytics, "Would send Event: {0}\n{1}", eventName, LogParameter(_data));
@@ -95,6 +93,8 @@ public class LoggedAnalyticsService : AnalyticsServiceBase
         {
             GameLog.Log(LogCategory.Analytics, "Skipping send Event: {0}\n{1}", eventName, LogParameter(_data));
         }
+        // Cleared whether or not the event was sent, like the other trackers.
+        ClearParameters();
     }
 
 	public void TrackHeatmapEvent(AnalyticsCollection.EventNames eventName, Vector3 eventPosition, float levelSize, float camLenzRot, AnalyticsEventData eventData)

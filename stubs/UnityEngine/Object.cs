@@ -81,7 +81,7 @@ namespace UnityEngine
 
 		static GameObject CopyHierarchy(GameObject original, Dictionary<object, object> map)
 		{
-			var copy = new GameObject(original.name, false) { layer = original.layer, tag = original.tag, m_activeSelf = original.m_activeSelf };
+			var copy = new GameObject(original.name, false) { layer = original.layer, tag = original.tag, m_activeSelf = original.m_activeSelf || original.m_asset };
 			map[original] = copy;
 			Transform t = original.transform;
 			copy.AddComponentInternal(t.GetType(), false);
@@ -127,6 +127,8 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> m_components = new List<Component>();
 		internal bool m_activeSelf = true;
+		/// <summary>A loaded resource: kept inactive, and its copies start active.</summary>
+		internal bool m_asset;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { AddComponentInternal(typeof(Transform), false); }

@@ -1,0 +1,9 @@
+namespace Pelnevia.Framework.Analytics
+{
+	/// <summary>
+	/// What every analytics tracker is.
+	/// </summary>
+	public abstract class AnalyticsServiceBase
+	{
+	}
+}

@@ -1,0 +1,8 @@
+namespace Pelnevia.Framework.Analytics
+{
+	public enum Gender
+	{
+		Male,
+		Female
+	}
+}
