@@ -57,7 +57,7 @@ public abstract class CachedScoreUploader
     /// </summary>
     public void UploadScore(long score, int tier, bool force, Action<bool> callback)
     {
-        LeaderboardEntry entry = EntryFactory.CreateEntry(score, tier);
+        LeaderboardEntry entry = EntryFactory.CreateScoreEntry(score, tier);
         playerCache.ClearIfStale(entry);
         friendsCache.ClearIfStale(entry);
         globalCache.ClearIfStale(entry);

@@ -49,8 +49,8 @@ class EntryCache
     //----------------------------------------------------
 	private Dictionary<long, LeaderboardEntry> entries;
     /// <summary>
-    /// Orders scores best-first for the board's sort order. In ClearIfStale, a positive result
-    /// means the new score sorts after the cached one.
+    /// Orders scores best-first for the board's sort order. In ClearIfStale, a negative result
+    /// means the new score sorts before the cached one.
     /// </summary>
     private DirectionComparer comparer;
     private DirectionComparer reverseComparer;
@@ -87,10 +87,10 @@ class EntryCache
 	public void ClearIfStale(LeaderboardEntry newEntry)
     {
         //管理しているデータの中から同じ名前のデータを取得する
-		LeaderboardEntry current = this.FindByName(newEntry.UserName);
+		LeaderboardEntry current = this.FindByName(newEntry.DisplayName);
 
         //取得できなかった or 比較して上位であれば管理データを破棄する
-        if ((current == null) || (this.comparer.Compare(newEntry.Score, current.Score) > 0))
+        if ((current == null) || (this.comparer.Compare(newEntry.Score, current.Score) < 0))
         {
             // The whole cache is dropped, not just this player's entry, because one changed score
             // can shift the rank of every other entry.
@@ -245,7 +245,7 @@ class EntryCache
         {
             var found =
             from entry in this.entries
-            where ((entry.Value != null) && (entry.Value.UserName == name))//このフィールドのデータが見つかった
+            where ((entry.Value != null) && (entry.Value.DisplayName == name))//このフィールドのデータが見つかった
             select entry;
 
             // First throws InvalidOperationException when no entry has this name. The handler

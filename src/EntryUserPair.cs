@@ -3,7 +3,7 @@
 /// </summary>
 public class EntryUserPair
 {
-  public LeaderboardDefinition Entry;
+  public LeaderboardEntry Entry;
 
-  public PlayerInfo Player;
+  public FetchedProfile Player;
 }

@@ -72,9 +72,7 @@ public class Leaderboard : CachedScoreUploader, ILeaderboard
         }
         else
         {
-            // Rank carries the submitted value here, matching how RankedScore stores the player
-            // link in Rank and the points in Tier.
-            SocialApiClient.ReportScore(entry.Rank, BoardName, Storage, EntryFactory.CurrentProfile.UserId, entry.Tier, callback);
+            SocialApiClient.ReportScore(entry.Score, BoardName, Storage, EntryFactory.CurrentProfile.UserId, entry.Tier, callback);
         }
     }
 }

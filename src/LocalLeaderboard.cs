@@ -18,7 +18,7 @@ public class LocalLeaderboard : CachedScoreUploader, ILeaderboard
     
     entries = new List<LeaderboardEntry>();
     this.platform = platform;
-    // Arguments are score, rank, user id and timestamp; ages of now, ten minutes, two, eight and
+    // Arguments are rank, score, user id and timestamp; ages of now, ten minutes, two, eight and
     // 45 days exercise the time filters.
     entries.Add(new LocalScore(1L, 5000L, "1", DateTime.Now));
     entries.Add(new LocalScore(2L, 8000L, "0", DateTime.Now));
@@ -50,9 +50,9 @@ public class LocalLeaderboard : CachedScoreUploader, ILeaderboard
     entries.Sort(CompareByScore);
     for (int i = 0; i < entries.Count; i++)
     {
-      // Returns the one-based position of the first entry whose Rank reaches the given value; with
+      // Returns the one-based position of the first entry whose Score reaches the given value; with
       // no value or no match the result is count plus one, e.g. 7 for six entries.
-      if (score.HasValue && entries[i].Rank >= score.Value)
+      if (score.HasValue && entries[i].Score >= score.Value)
       {
         onComplete.Invoke(i + 1);
         return;
@@ -78,10 +78,10 @@ public class LocalLeaderboard : CachedScoreUploader, ILeaderboard
 /// </summary>
 internal class LocalScore : LeaderboardEntryBase
 {
-  public LocalScore(long score, long rank, string userId, DateTime timestamp)
+  public LocalScore(long rank, long score, string userId, DateTime timestamp)
   {
-    Score = score;
     Rank = rank;
+    Score = score;
     // The user id is kept in DisplayName; the score filters compare user ids against that field.
     DisplayName = userId;
     Timestamp = timestamp;

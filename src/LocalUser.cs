@@ -24,9 +24,8 @@ public class LocalUser : PlayerProfileBase, FetchedProfile, ILocalUser
   public static LocalUser LoadCurrent()
   {
     int num = EncryptedPlayerPrefs.GetInt("localSocial_playerIndex", 0);
-    // The default name uses counter plus one while the id uses the counter itself, so with a
-    // stored counter of 3 this gives "Player 4" with id "3".
-    return new LocalUser(EncryptedPlayerPrefs.GetString("localSocial_playerName", "Player " + (num + 1)), num.ToString());
+    // The default name is the one CreateNew gave: a stored counter of 3 gives "Player 3" with id "3".
+    return new LocalUser(EncryptedPlayerPrefs.GetString("localSocial_playerName", "Player " + num), num.ToString());
   }
 
   protected override void SyncRemote(Action<bool> callback)

@@ -16,7 +16,7 @@ public class MockPlatform : ISocialPlatform
   /// </summary>
   public MockPlatform()
   {
-    // Returned for every LoadScore call regardless of arguments.
+    // Returned for every CreateScoreEntry call regardless of arguments.
     emptyScore = new LocalScore(0L, 0L, string.Empty, DateTime.Now);
     // Every board name and storage maps to this single test leaderboard.
     leaderboard = new LocalLeaderboard(this);
@@ -45,14 +45,14 @@ public class MockPlatform : ISocialPlatform
 
   public bool IsAuthenticated => true;
 
-  public ILocalUser LocalUser => localUser;
+  public ILocalUser CurrentProfile => localUser;
 
   public void Authenticate(Action<bool> callback)
   {
     callback.Invoke(true);
   }
 
-  public LeaderboardEntry LoadScore(long value, int index)
+  public LeaderboardEntry CreateScoreEntry(long value, int index)
   {
     return emptyScore;
   }
@@ -62,7 +62,7 @@ public class MockPlatform : ISocialPlatform
     return leaderboard;
   }
 
-  public void LoadTopScores(Action<LeaderboardDefinition[]> callback)
+  public void LoadTopScores(Action<LeaderboardEntry[]> callback)
   {
     throw new NotImplementedException();
   }

@@ -147,5 +147,13 @@ public abstract class PlayerProfileBase : FetchedProfile, ILocalUser
         }
     }
 
+    /// <summary>
+    /// No profile holds a friend list, so no user is a friend.
+    /// </summary>
+    public bool IsFriend(string userId)
+    {
+        return false;
+    }
+
     protected abstract void RefreshIcon();
 }

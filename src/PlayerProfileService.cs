@@ -91,7 +91,15 @@ public class PlayerProfileService : ISocialPlatform {
         localUser = LocalUser.LoadCurrent();
 	}
 
-	public ILocalUser Profile {
+	public bool IsAuthenticated {
+		get { return false; }
+	}
+
+	public bool SupportsFriends {
+		get { return false; }
+	}
+
+	public ILocalUser CurrentProfile {
         get { return localUser; }
 	}
 
@@ -136,9 +144,9 @@ public class PlayerProfileService : ISocialPlatform {
 		return new UnsupportedLeaderboard(boardName, cacheStorage, LeaderboardScope.Global, this);
 	}
 
-	public LeaderboardEntry CreateSession(long score, int rank) {
+	public LeaderboardEntry CreateScoreEntry(long score, int rank) {
 		// The rank argument is ignored; the entry is always recorded under the current profile's
 		// id with the local time.
-		return new RemoteScore(-1, score, Profile.UserId, System.DateTime.Now);
+		return new RemoteScore(-1, score, CurrentProfile.UserId, System.DateTime.Now);
 	}
 }

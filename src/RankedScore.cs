@@ -3,15 +3,14 @@ using System;
 class RankedScore : LeaderboardEntryBase
 {
     /// <summary>
-    /// Fields are stored crosswise: Person goes to Rank, ID to Score and Points to Tier, so readers
-    /// must use those members accordingly.
+    /// Takes the rank, the score, the player's id, the tier and the date.
     /// </summary>
-    public RankedScore(long ID, long Person, string PersonName, int Points, DateTime Date)
+    public RankedScore(long Rank, long Score, string PersonName, int Points, DateTime Date)
     {
         DisplayName = PersonName;
         Timestamp = Date;
-        Rank = Person;
-        Score = ID;
+        this.Rank = Rank;
+        this.Score = Score;
         Tier = Points;
     }
 }

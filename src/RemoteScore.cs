@@ -6,10 +6,10 @@ internal class RemoteScore : LeaderboardEntryBase
   /// <summary>
   /// The user id is kept in DisplayName, as for the test entries.
   /// </summary>
-  public RemoteScore(long score, long rank, string userId, DateTime timestamp)
+  public RemoteScore(long rank, long score, string userId, DateTime timestamp)
   {
-    Score = score;
     Rank = rank;
+    Score = score;
     Timestamp = timestamp;
     DisplayName = userId;
     

@@ -104,10 +104,10 @@ public static class ScoreFilters
       return true;
     }
     // DisplayName holds the user id here, so self is found by comparing ids.
-    bool isSelf = platform.LocalUser.UserId == entry.DisplayName;
+    bool isSelf = platform.CurrentProfile.UserId == entry.DisplayName;
     // Friends count only when the platform supports them; otherwise every non-self entry falls
     // under Others.
-    bool isFriend = (platform.SupportsFriends && platform.LocalUser.IsFriend(entry.DisplayName));
+    bool isFriend = (platform.SupportsFriends && platform.CurrentProfile.IsFriend(entry.DisplayName));
     if (isSelf && (filter & LeaderboardScope.Self) > 0)
     {
       return true;
