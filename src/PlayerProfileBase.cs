@@ -142,7 +142,6 @@ public abstract class PlayerProfileBase : FetchedProfile, ILocalUser
             {
                 Badge = value;
                 RefreshIcon();
-                RefreshIcon();
             }
         }
     }

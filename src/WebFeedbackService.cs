@@ -20,24 +20,24 @@ internal class WebFeedbackService : FeedbackServiceBase
     }
 
 
-    public void Shutdown()
+    public void Startup()
     {
         throw new System.Exception("Stop threads...");
     }
 
-    public void CheckAvailability(System.Action<bool> callback)
+    public void CheckServiceAvailable(System.Action<bool> callback)
     {
         RunInBackground(CheckAvailabilityWorker, null, callback);
     }
 
 
-    public void SendRequest(FeedbackReport report, System.Action<bool> callback)
+    public void SignIn(FeedbackReport report, System.Action<bool> callback)
     {
         RunInBackground(SendRequestWorker, report, callback);
     }
 
 
-    public bool IsAvailable
+    public bool IsServiceAvailable
     {
         get 
         { 
@@ -61,7 +61,7 @@ internal class WebFeedbackService : FeedbackServiceBase
     }
 
 
-    public void Configure(string url, System.Action onStateChanged)
+    public void Initialize(string url, System.Action onStateChanged)
     {
         serviceUrl = url;
         stateChanged += onStateChanged;
