@@ -44,7 +44,6 @@ namespace UnityEngine
 			if (oneShot != null) m_endTime = Mathf.Max(isPlaying ? m_endTime : 0f, Time.time + oneShot.length / Mathf.Abs(pitch));
 		}
 		public void SetCustomCurve(AudioSourceCurveType type, AnimationCurve curve) => m_curves[type] = curve;
-		public AnimationCurve GetCustomCurve(AudioSourceCurveType type) => m_curves.TryGetValue(type, out AnimationCurve c) ? c : null;
 	}
 
 	public struct Keyframe

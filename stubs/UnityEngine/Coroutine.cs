@@ -17,7 +17,6 @@ namespace UnityEngine
 
 	public class WaitForEndOfFrame : YieldInstruction { }
 
-	public class WaitForFixedUpdate : YieldInstruction { }
 
 	public class AsyncOperation : YieldInstruction
 	{
@@ -45,7 +44,6 @@ namespace UnityEngine
 		internal void Stop() { m_done = true; m_owner.m_coroutines.Remove(this); }
 
 		internal bool WaitsForEndOfFrame => !m_done && m_waitingOn is WaitForEndOfFrame;
-		internal bool WaitsForFixedUpdate => !m_done && m_waitingOn is WaitForFixedUpdate;
 
 		/// <summary>Whether what it yielded is over, for a resume after Update of a later frame.</summary>
 		internal bool Ready

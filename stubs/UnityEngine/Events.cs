@@ -34,7 +34,6 @@ namespace UnityEngine
 		public bool control => (modifiers & EventModifiers.Control) != 0;
 		public bool alt => (modifiers & EventModifiers.Alt) != 0;
 		public bool isMouse => type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseMove || type == EventType.MouseDrag || type == EventType.ContextClick;
-		public bool isKey => type == EventType.KeyDown || type == EventType.KeyUp;
 		public void Use() { type = EventType.Used; }
 	}
 
@@ -43,10 +42,8 @@ namespace UnityEngine
 	public class PropertyAttribute : Attribute { }
 	public class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
 	public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-	public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
 	public class ExecuteInEditMode : Attribute { }
 	public class DisallowMultipleComponent : Attribute { }
-	public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 	public class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
 }
 
@@ -91,7 +88,6 @@ namespace UnityEngine.SceneManagement
 	{
 		internal string m_name;
 		public string name => m_name;
-		public bool IsValid() => m_name != null;
 	}
 
 	public static class SceneManager

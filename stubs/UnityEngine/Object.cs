@@ -38,7 +38,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { if (!IsNull(obj)) Player.QueueDestroy(obj); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Player.QueueDestroy(obj); }
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
-		public static void DontDestroyOnLoad(Object obj) { }
 		internal virtual void DestroyNow() { m_destroyed = true; }
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
@@ -220,22 +219,8 @@ namespace UnityEngine
 			}
 			return default(T);
 		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var result = new List<T>();
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				if (includeInactive || t.gameObject.activeInHierarchy) result.AddRange(t.gameObject.GetComponents<T>());
-			}
-			return result.ToArray();
-		}
 
 		public static GameObject Find(string name) => Player.s_objects.OfType<GameObject>().FirstOrDefault(g => !g.m_destroyed && g.activeInHierarchy && g.name == name);
-
-		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (Component c in m_components.ToArray()) if (c is MonoBehaviour mb) Player.Send(mb, method, value);
-		}
 
 		internal override void DestroyNow()
 		{
@@ -248,7 +233,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Component : Object
 	{
@@ -266,8 +250,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_gameObject.GetComponentsInParent<T>(includeInactive);
-		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_gameObject.SendMessage(method, value, options);
 
 		internal override void DestroyNow()
 		{
@@ -295,13 +277,10 @@ namespace UnityEngine
 		}
 
 		public Transform parent { get => m_parent; set => SetParent(value, true); }
-		public Transform root => m_parent == null ? this : m_parent.root;
 		public int childCount => m_children.Count;
 		public Transform GetChild(int index) => m_children[index];
-		public int GetSiblingIndex() => m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
 		public IEnumerator GetEnumerator() => m_children.ToList().GetEnumerator();
 		public Transform Find(string n) => m_children.FirstOrDefault(c => c.name == n);
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
 
 		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -323,7 +302,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get => m_localPosition; set => m_localPosition = value; }
 		public Quaternion localRotation { get => m_localRotation; set => m_localRotation = Quaternion.Normalize(value); }
 		public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
-		public Vector3 localEulerAngles { get => m_localRotation.eulerAngles; set => m_localRotation = Quaternion.Euler(value); }
 
 		public Matrix4x4 localToWorldMatrix => m_parent == null ? Matrix4x4.TRS(m_localPosition, m_localRotation, m_localScale) : m_parent.localToWorldMatrix * Matrix4x4.TRS(m_localPosition, m_localRotation, m_localScale);
 		public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
@@ -349,18 +327,7 @@ namespace UnityEngine
 		public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-		public Vector3 TransformVector(Vector3 v) => localToWorldMatrix.MultiplyVector(v);
-		public Vector3 InverseTransformVector(Vector3 v) => worldToLocalMatrix.MultiplyVector(v);
 
-		public void Translate(Vector3 t, Space space = Space.Self) => position += space == Space.Self ? TransformDirection(t) : t;
-		public void Rotate(Vector3 euler, Space space = Space.Self)
-		{
-			Quaternion q = Quaternion.Euler(euler);
-			if (space == Space.Self) localRotation = m_localRotation * q; else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-		public void LookAt(Vector3 target) => rotation = Quaternion.LookRotation(target - position);
-		public void LookAt(Transform target) => LookAt(target.position);
 	}
 
 	public class RectTransform : Transform
@@ -387,7 +354,6 @@ namespace UnityEngine
 				}
 			}
 		}
-		public bool isActiveAndEnabled => m_enabled && gameObject.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -401,7 +367,6 @@ namespace UnityEngine
 			if (enabled && !m_destroyed) Player.Send(this, "OnEnable");
 		}
 
-		public bool useGUILayout { get; set; } = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -426,11 +391,7 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
 		public void StopAllCoroutines() { foreach (Coroutine c in m_coroutines.ToList()) c.Stop(); }
 
-		public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time));
-		IEnumerator InvokeLater(string methodName, float time) { yield return new WaitForSeconds(time); Player.Send(this, methodName); }
-		public void CancelInvoke() { foreach (Coroutine c in m_coroutines.Where(c => c.m_method == null && c.m_root.GetType().Name.Contains("InvokeLater")).ToList()) c.Stop(); }
 
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class ScriptableObject : Object

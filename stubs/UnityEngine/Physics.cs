@@ -19,7 +19,6 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-		public const int DefaultRaycastLayers = -5;
 
 		/// <summary>Hits the nearest enabled collider, on the mask's layers, whose world bounds the ray crosses.</summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)

@@ -45,7 +45,6 @@ namespace UnityEngine.StandIn
 				Time.deltaTime = Time.fixedDeltaTime;
 				Rigidbody.ClearForces();
 				Broadcast("FixedUpdate");
-				ResumeCoroutines(c => c.WaitsForFixedUpdate);
 			}
 			Time.deltaTime = deltaTime;
 			Broadcast("Update");

@@ -103,7 +103,6 @@ namespace UnityEngine
 		public int[] triangles { get; private set; } = new int[0];
 		public Bounds bounds { get; set; }
 		public Vector2[] uv => GetUVs(0);
-		public Vector2[] uv2 => GetUVs(1);
 		Vector2[] GetUVs(int channel) => m_uvs.TryGetValue(channel, out Vector2[] uvs) ? uvs : new Vector2[0];
 
 		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; triangles = new int[0]; m_uvs.Clear(); }
@@ -177,7 +176,6 @@ namespace UnityEngine
 				for (int x = 0; x < (int)source.width && destX + x < width; x++)
 					m_pixels[(destY + y) * width + destX + x] = new Color32(0, 0, 0, 255);
 		}
-		public void SetPixels32(Color32[] pixels) => m_pixels = (Color32[])pixels.Clone();
 		public Color32[] GetPixels32() => (Color32[])m_pixels.Clone();
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 		/// <summary>Encoded by StbImageWriteSharp, top row first.</summary>

@@ -24,7 +24,6 @@ namespace UnityEngine
 	public static class JsonUtility
 	{
 		static readonly JsonSerializerOptions s_options = new JsonSerializerOptions { IncludeFields = true };
-		public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), s_options);
 		public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
 		public static object FromJson(string json, Type type) => JsonSerializer.Deserialize(json, type, s_options);
 		public static void FromJsonOverwrite(string json, object target)

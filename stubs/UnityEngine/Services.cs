@@ -11,10 +11,7 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledTime => time;
-		public static float unscaledDeltaTime => deltaTime;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
 		public static float realtimeSinceStartup => time;
 	}
@@ -23,12 +20,8 @@ namespace UnityEngine
 	{
 		public static bool GetKey(KeyCode key) => Player.s_keys.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => Player.s_keysDown.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => Player.s_keysUp.Contains(key);
-		public static bool GetMouseButton(int button) => Player.s_keys.Contains(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonDown(int button) => Player.s_keysDown.Contains(KeyCode.Mouse0 + button);
-		public static bool GetMouseButtonUp(int button) => Player.s_keysUp.Contains(KeyCode.Mouse0 + button);
 		public static Vector3 mousePosition => Player.MousePosition;
-		public static bool anyKeyDown => Player.s_keysDown.Count > 0;
 	}
 
 	public static class Debug
@@ -81,15 +74,8 @@ namespace UnityEngine
 		}
 		public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Assets");
 		public static bool isPlaying => true;
-		public static bool isEditor => false;
-		public static bool isMobilePlatform => false;
 		public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
 		public static string version => "1.0";
-		public static string unityVersion => "stand-in";
-		public static string productName => "SceneHost";
-		public static string identifier => "standin.scenehost";
-		public static string systemLanguage => "English";
-		public static int targetFrameRate { get; set; } = -1;
 		public static void Quit() => Player.Quit();
 		public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
 	}
@@ -105,8 +91,6 @@ namespace UnityEngine
 	{
 		public static int width { get; internal set; } = 1280;
 		public static int height { get; internal set; } = 720;
-		public static float dpi => 96f;
-		public static bool fullScreen { get; set; }
 		public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
 	}
 }
