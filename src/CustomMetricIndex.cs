@@ -9,11 +9,7 @@ public enum CustomMetricIndex
 	Metric4,
 	Metric5,
 	Metric6,
-	Metric7,
-	Metric8,
-	Metric9,
-	Metric10,
-	Metric11,
+	Metric11 = 11,
 	Metric12,
 	Metric13
 }

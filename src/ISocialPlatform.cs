@@ -6,5 +6,5 @@ public interface ISocialPlatform
     bool IsAuthenticated { get; }
     bool SupportsFriends { get; }
     ILocalUser CurrentProfile { get; }
-    LeaderboardEntry CreateScoreEntry(long UserLink, int Score);
+    LeaderboardEntry CreateScoreEntry(long score, int tier);
 }
