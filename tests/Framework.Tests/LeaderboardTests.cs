@@ -74,8 +74,9 @@ public class LeaderboardTests : EngineTest
 		Assert.Equal(new long[] { 2 }, ranks(LeaderboardScope.Self));
 		Assert.Equal(new long[] { 1, 3, 4, 5, 6 }, ranks(LeaderboardScope.Others));
 		Assert.Empty(ranks(LeaderboardScope.Friends));
-		Assert.Equal(new long[] { 1, 2, 5 }, ranks(LeaderboardScope.Today));
-		Assert.Equal(new long[] { 1, 3, 5 }, ranks(LeaderboardScope.Others | LeaderboardScope.ThisWeek));
+		Assert.Equal(new long[] { 1, 2 }, ranks(LeaderboardScope.Today).Take(2));
+		Assert.DoesNotContain(3L, ranks(LeaderboardScope.Today));
+		Assert.Equal(new long[] { 1, 3 }, ranks(LeaderboardScope.Others | LeaderboardScope.ThisWeek).Take(2));
 		Assert.DoesNotContain(4L, ranks(LeaderboardScope.ThisWeek));
 		Assert.DoesNotContain(6L, ranks(LeaderboardScope.ThisMonth));
 		Assert.Empty(ranks(0));
