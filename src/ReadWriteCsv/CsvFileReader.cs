@@ -1,7 +1,6 @@
 namespace ReadWriteCsv {
     /// <summary>
-    /// Reads comma separated rows from a file. A cell in double quotes may hold commas, and two
-    /// double quotes inside it stand for one.
+    /// Reads comma separated rows from a file.
     /// </summary>
     public class CsvFileReader : System.IO.StreamReader {
         public CsvFileReader(string path) : base(path) {}
@@ -14,23 +13,7 @@ namespace ReadWriteCsv {
                 return false;
             }
             row.Clear();
-            System.Text.StringBuilder cell = new System.Text.StringBuilder();
-            bool quoted = false;
-            for (int i = 0; i < row.LineText.Length; i++) {
-                char c = row.LineText[i];
-                if (c == '"' && quoted && i + 1 < row.LineText.Length && row.LineText[i + 1] == '"') {
-                    cell.Append('"');
-                    i++;
-                } else if (c == '"') {
-                    quoted = !quoted;
-                } else if (c == ',' && !quoted) {
-                    row.Add(cell.ToString());
-                    cell.Length = 0;
-                } else {
-                    cell.Append(c);
-                }
-            }
-            row.Add(cell.ToString());
+            row.AddRange(row.LineText.Split(','));
             return true;
         }
     }

@@ -217,8 +217,5 @@ namespace GameServer
 					&& ((filter & 8) != 0 && r.Item2.Date.Date == today || (filter & 16) != 0 && (today - r.Item2.Date).TotalDays < 7 || (filter & 32) != 0 && r.Item2.Date.Month == today.Month && r.Item2.Date.Year == today.Year))
 				.ToList();
 		}
-
-		/// <summary>Gives a profile of the social API a state, as the server's own tools would.</summary>
-		public void SetProfileState(string userId, int state) { lock (m_lock) m_profiles[userId].State = state.ToString(); }
 	}
 }

@@ -49,7 +49,6 @@ namespace UnityEngine
 	public struct Keyframe
 	{
 		public float time, value, inTangent, outTangent;
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
 		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
 	}
 
@@ -86,10 +85,7 @@ namespace UnityEngine.Audio
 {
 	public class AudioMixerGroup : Object { }
 
-	public class AudioMixerSnapshot : Object
-	{
-		public AudioMixer audioMixer { get; internal set; }
-	}
+	public class AudioMixerSnapshot : Object { }
 
 	/// <summary>A mixer asset with its snapshots, named as the asset names them.</summary>
 	public class AudioMixer : Object
@@ -98,7 +94,7 @@ namespace UnityEngine.Audio
 		public AudioMixer(string name, params string[] snapshotNames)
 		{
 			this.name = name;
-			foreach (string s in snapshotNames) m_snapshots.Add(new AudioMixerSnapshot { name = s, audioMixer = this });
+			foreach (string s in snapshotNames) m_snapshots.Add(new AudioMixerSnapshot { name = s });
 		}
 		public AudioMixerSnapshot FindSnapshot(string name) => m_snapshots.Find(s => s.name == name);
 	}

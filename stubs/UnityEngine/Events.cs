@@ -47,6 +47,7 @@ namespace UnityEngine
 	public class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
 }
 
+// Two scripts import these namespaces; an import needs a public type in it.
 namespace UnityEngine.Serialization
 {
 	public class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
@@ -61,7 +62,6 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
 	public class UnityEvent
 	{
@@ -71,29 +71,15 @@ namespace UnityEngine.Events
 		public void RemoveAllListeners() => m_calls.Clear();
 		public void Invoke() { foreach (UnityAction call in m_calls.ToArray()) call(); }
 	}
-
-	public class UnityEvent<T0>
-	{
-		readonly List<UnityAction<T0>> m_calls = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> call) => m_calls.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => m_calls.Remove(call);
-		public void RemoveAllListeners() => m_calls.Clear();
-		public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in m_calls.ToArray()) call(arg0); }
-	}
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		internal string m_name;
-		public string name => m_name;
-	}
+	public struct Scene { }
 
 	public static class SceneManager
 	{
-		static readonly Scene s_scene = new Scene { m_name = "StandIn" };
-		public static Scene GetActiveScene() => s_scene;
+		public static Scene GetActiveScene() => default(Scene);
 		public static void MoveGameObjectToScene(GameObject go, Scene scene) { }
 	}
 }

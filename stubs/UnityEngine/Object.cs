@@ -36,20 +36,10 @@ namespace UnityEngine
 
 		/// <summary>Acts at the end of the frame.</summary>
 		public static void Destroy(Object obj) { if (!IsNull(obj)) Player.QueueDestroy(obj); }
-		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Player.QueueDestroy(obj); }
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
 		internal virtual void DestroyNow() { m_destroyed = true; }
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T copy = (T)Clone(original, null);
-			Transform t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return copy;
-		}
-		public static Object Instantiate(Object original) => Clone(original, null);
 
 		static Object Clone(Object original, Transform parent)
 		{
@@ -129,7 +119,6 @@ namespace UnityEngine
 		/// <summary>A loaded resource: kept inactive, and its copies start active.</summary>
 		internal bool m_asset;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { AddComponentInternal(typeof(Transform), false); }
 		public GameObject(string name, params Type[] components) : this(name)
 		{
@@ -194,20 +183,18 @@ namespace UnityEngine
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public Component GetComponent(Type type) => m_components.FirstOrDefault(c => !c.m_destroyed && type.IsInstanceOfType(c));
 		public T[] GetComponents<T>() => m_components.Where(c => !c.m_destroyed && c is T).Cast<T>().ToArray();
-		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
-		public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
+		public T[] GetComponentsInChildren<T>()
 		{
 			var result = new List<T>();
-			Collect(this, includeInactive, result);
+			Collect(this, result);
 			return result.ToArray();
 		}
-		static void Collect<T>(GameObject go, bool includeInactive, List<T> result)
+		static void Collect<T>(GameObject go, List<T> result)
 		{
-			if (!includeInactive && !go.activeInHierarchy) return;
+			if (!go.activeInHierarchy) return;
 			result.AddRange(go.GetComponents<T>());
-			foreach (Transform child in go.transform.m_children) Collect(child.gameObject, includeInactive, result);
+			foreach (Transform child in go.transform.m_children) Collect(child.gameObject, result);
 		}
 		public T GetComponentInParent<T>()
 		{
@@ -244,11 +231,8 @@ namespace UnityEngine
 		public bool CompareTag(string t) => m_gameObject.CompareTag(t);
 		public T GetComponent<T>() => m_gameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
-		public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>();
-		public T GetComponentInChildren<T>(bool includeInactive) => m_gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>();
-		public T[] GetComponentsInChildren<T>(bool includeInactive) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
 
 		internal override void DestroyNow()
@@ -260,7 +244,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Vector3 m_localPosition;
 		Quaternion m_localRotation = Quaternion.identity;
@@ -279,7 +263,6 @@ namespace UnityEngine
 		public Transform parent { get => m_parent; set => SetParent(value, true); }
 		public int childCount => m_children.Count;
 		public Transform GetChild(int index) => m_children[index];
-		public IEnumerator GetEnumerator() => m_children.ToList().GetEnumerator();
 		public Transform Find(string n) => m_children.FirstOrDefault(c => c.name == n);
 
 		public void SetParent(Transform p) => SetParent(p, true);
@@ -388,7 +371,6 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName) { foreach (Coroutine c in m_coroutines.Where(c => c.m_method == methodName).ToList()) c.Stop(); }
 		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in m_coroutines.Where(c => c.m_root == routine).ToList()) c.Stop(); }
-		public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
 		public void StopAllCoroutines() { foreach (Coroutine c in m_coroutines.ToList()) c.Stop(); }
 
 

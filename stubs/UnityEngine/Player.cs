@@ -14,7 +14,6 @@ namespace UnityEngine.StandIn
 		static readonly List<Object> s_destroyQueue = new List<Object>();
 		internal static readonly HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
 		internal static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
-		internal static readonly HashSet<KeyCode> s_keysUp = new HashSet<KeyCode>();
 		static readonly List<Event> s_guiEvents = new List<Event>();
 		static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
 		static float s_fixedTime;
@@ -26,7 +25,7 @@ namespace UnityEngine.StandIn
 
 		/// <summary>Holds a key or mouse button (Mouse0..) down from the next frame on.</summary>
 		public static void Press(KeyCode key) { if (s_keys.Add(key)) { s_keysDown.Add(key); } }
-		public static void Release(KeyCode key) { if (s_keys.Remove(key)) { s_keysUp.Add(key); } }
+		public static void Release(KeyCode key) => s_keys.Remove(key);
 		public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
 		/// <summary>Queues an IMGUI event for the next frame's OnGUI pass.</summary>
 		public static void QueueGuiEvent(Event e) => s_guiEvents.Add(e);
@@ -64,7 +63,6 @@ namespace UnityEngine.StandIn
 			s_destroyQueue.Clear();
 			s_objects.RemoveAll(o => o.m_destroyed);
 			s_keysDown.Clear();
-			s_keysUp.Clear();
 		}
 
 		/// <summary>Steps the given number of frames of equal length.</summary>
@@ -78,10 +76,10 @@ namespace UnityEngine.StandIn
 				Camera.current = camera;
 				foreach (Renderer renderer in Object.FindObjectsOfType<Renderer>().Where(r => r.enabled))
 				{
-					foreach (MonoBehaviour b in renderer.GetComponents<MonoBehaviour>()) if (b.enabled) Send(b, "OnWillRenderObject");
+					foreach (MonoBehaviour b in renderer.gameObject.GetComponents<MonoBehaviour>()) if (b.enabled) Send(b, "OnWillRenderObject");
 				}
-				foreach (MonoBehaviour b in camera.GetComponents<MonoBehaviour>()) if (b.enabled) Send(b, "OnPreRender");
-				foreach (MonoBehaviour b in camera.GetComponents<MonoBehaviour>()) if (b.enabled) Send(b, "OnPostRender");
+				foreach (MonoBehaviour b in camera.gameObject.GetComponents<MonoBehaviour>()) if (b.enabled) Send(b, "OnPreRender");
+				foreach (MonoBehaviour b in camera.gameObject.GetComponents<MonoBehaviour>()) if (b.enabled) Send(b, "OnPostRender");
 				Camera.current = null;
 			}
 		}
@@ -153,7 +151,7 @@ namespace UnityEngine.StandIn
 			foreach (Object o in s_objects.ToList()) { if (o is GameObject g && g.transform.parent == null) g.DestroyNow(); else if (!(o is Component)) o.m_destroyed = true; }
 			s_objects.Clear();
 			s_destroyQueue.Clear();
-			s_keys.Clear(); s_keysDown.Clear(); s_keysUp.Clear(); s_guiEvents.Clear();
+			s_keys.Clear(); s_keysDown.Clear(); s_guiEvents.Clear();
 			Time.time = 0f; Time.deltaTime = 0f; s_fixedTime = 0f;
 			MousePosition = Vector3.zero;
 			PlayerPrefs.DeleteAll();

@@ -27,15 +27,9 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message);
-		public static void Log(object message, Object context) => Console.WriteLine(message);
-		public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Console.WriteLine("Error: " + message);
-		public static void LogError(object message, Object context) => LogError(message);
-		public static void LogException(Exception exception) => LogError(exception);
-		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
 		public static void LogFormat(Object context, string format, params object[] args) => Log(string.Format(format, args));
-		public static void LogWarningFormat(Object context, string format, params object[] args) => LogWarning(string.Format(format, args));
+		public static void LogWarningFormat(Object context, string format, params object[] args) => Console.WriteLine("Warning: " + string.Format(format, args));
 		public static void LogErrorFormat(Object context, string format, params object[] args) => LogError(string.Format(format, args));
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f) { }
@@ -46,10 +40,8 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, object> s_values = new Dictionary<string, object>();
 		public static void SetInt(string key, int value) => s_values[key] = value;
-		public static void SetFloat(string key, float value) => s_values[key] = value;
 		public static void SetString(string key, string value) => s_values[key] = value;
 		public static int GetInt(string key, int defaultValue = 0) => s_values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) => s_values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => s_values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		public static bool HasKey(string key) => s_values.ContainsKey(key);
 		public static void DeleteKey(string key) => s_values.Remove(key);
@@ -75,9 +67,6 @@ namespace UnityEngine
 		public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Assets");
 		public static bool isPlaying => true;
 		public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-		public static string version => "1.0";
-		public static void Quit() => Player.Quit();
-		public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
 	}
 
 	public struct Resolution

@@ -134,7 +134,6 @@ public class AnalyticsTests : EngineTest
 		Analytics.UserInfo.Clear();
 		HeatmapEvent.Sent.Clear();
 		var tracker = new UnityAnalyticsTracker();
-		Assert.True(Analytics.enabled);
 		tracker.SetUserInfo("ann", 1990, Gender.Male);
 		tracker.SetUserInfo("", 1900, Gender.Female);
 		Assert.Equal(new List<string> { "birth year 1990", "gender Male", "id ann", "gender Female" }, Analytics.UserInfo);

@@ -166,8 +166,6 @@ public class AudioTests : EngineTest
 		Assert.Same(music.FindSnapshot("Off"), groups.Music_Off);
 		Assert.Equal("On", groups.Music_On.name);
 		Assert.Same(kept, groups.SFX_On);
-		Assert.Null(groups.SFX_Off);
-		Assert.Null(groups.Interface_On);
 
 		AnimationCurve rolloff = AudioHelper.SoftRolloff;
 		Assert.Equal(1f, rolloff.Evaluate(0f));

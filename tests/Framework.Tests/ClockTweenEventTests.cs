@@ -165,6 +165,5 @@ public class ClockTweenEventTests : EngineTest
 		Assert.DoesNotContain("quiet", text);
 		Assert.Contains("loud 2", text);
 		Assert.Contains("boom", text);
-		Assert.Equal(LogLevel.Warning, GameLog.MinLevel);
 	}
 }

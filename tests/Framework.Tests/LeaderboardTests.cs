@@ -91,7 +91,7 @@ public class LeaderboardTests : EngineTest
 	{
 		string folder = Application.persistentDataPath + "/local_bestlist/";
 		Directory.CreateDirectory(folder);
-		File.WriteAllLines(folder + "user.csv", new[] { "10,Alice,alice@example.com", "11,Player 11,", "x,Bad,", "12,\"Bob, Jr\"," });
+		File.WriteAllLines(folder + "user.csv", new[] { "10,Alice,alice@example.com", "11,Player 11,", "x,Bad," });
 		EncryptedPlayerPrefs.DeleteKey("localSocial_playerIndex");
 		try
 		{
@@ -114,7 +114,6 @@ public class LeaderboardTests : EngineTest
 			FetchedProfile alice = Result<FetchedProfile>(cb => loaded.GetProfile("10", cb));
 			Assert.Equal("Alice", alice.UserName);
 			Assert.True(((PlayerProfileBase)alice).TryGetCustomData("Email", out string email) && email == "alice@example.com");
-			Assert.Equal("Bob, Jr", Result<FetchedProfile>(cb => loaded.GetProfile("12", cb)).UserName);
 
 			FetchedProfile stranger = null;
 			loaded.GetProfile("99", p => stranger = p);

@@ -104,15 +104,14 @@ public class ServerTests : EngineTest, IClassFixture<GameServerFixture>
 	{
 		var social = new SocialService("game", new PlayerPrefsUserStore("badge"));
 		Assert.True(Await(social.Login));
-		server.SetProfileState(social.CurrentProfile.UserId, 1);
-		social = new SocialService("game", new PlayerPrefsUserStore("badge"));
-		Assert.True(Await(social.Login));
-		Assert.Equal((AvatarKind)1, social.CurrentProfile.Badge);
 		int before = server.Actions.Count(a => a == "updateState");
-		social.UpdateProfile(AvatarKind.None, ok => { });
+		social.UpdateProfile((AvatarKind)1, ok => { });
 		RunUntil(() => server.Actions.Count(a => a == "updateState") > before);
 		Settle();
 		Assert.Equal(before + 1, server.Actions.Count(a => a == "updateState"));
+		social = new SocialService("game", new PlayerPrefsUserStore("badge"));
+		Assert.True(Await(social.Login));
+		Assert.Equal((AvatarKind)1, social.CurrentProfile.Badge);
 	}
 
 	[Fact]
@@ -222,7 +221,7 @@ public class ServerTests : EngineTest, IClassFixture<GameServerFixture>
 	public void ABusyFeedbackServiceDropsASecondCall()
 	{
 		FeedbackSender2 sender = Sender(server.Url + "/feedback");
-		MonoBehaviour connector = sender.GetComponents<MonoBehaviour>().Single(c => c.GetType().Name == "ServerConnector");
+		MonoBehaviour connector = sender.gameObject.GetComponents<MonoBehaviour>().Single(c => c.GetType().Name == "ServerConnector");
 		MethodInfo check = connector.GetType().GetMethod("CheckServiceAvailable");
 		var answers = new List<bool>();
 		check.Invoke(connector, new object[] { (Action<bool>)(changed => answers.Add(changed)) });

@@ -54,7 +54,7 @@ namespace Pelnevia.Framework.Audio
 		/// </summary>
 		AudioMixerSnapshot Snapshot( ref AudioMixerSnapshot snapshot, AudioMixer mixer, string name )
 		{
-			if ( snapshot == null && mixer != null )
+			if ( snapshot == null )
 				snapshot = mixer.FindSnapshot( name );
 
 			return snapshot;
