@@ -122,10 +122,11 @@ public class AudioSourceGroup
 		if ( m_second.IsPlaying )
 		{
 			// Starts silent while the old group is still audible; RefreshPlayback then ramps the
-			// volumes over m_crossfadeDuration.
+			// volumes over fadeTime.
 			m_first.SetVolume( 0f );
 			m_transition = true;
 			m_transitionAlpha = 0f;
+			m_crossfadeDuration = fadeTime;
 		}
 
 		IsPlaying = true;

@@ -84,8 +84,8 @@ public class Buoyancy : MonoBehaviour
                     force = -depth * m_voxels[i].volume * forceScale;
                     submergedVolume += m_voxels[i].volume;
                     // The first submerged voxel sets the point. Later ones pull it toward
-                    // themselves by their force relative to the total so far.
-                    if (totalForce > 0f) forcePoint = Vector3.Lerp(forcePoint, worldSpace, force / totalForce);
+                    // themselves by their share of the total including their own force.
+                    if (totalForce > 0f) forcePoint = Vector3.Lerp(forcePoint, worldSpace, force / (totalForce + force));
                     else forcePoint = worldSpace;
                     totalForce += force;
                 }

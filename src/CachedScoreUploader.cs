@@ -139,8 +139,9 @@ public abstract class CachedScoreUploader
         Action<List<LeaderboardEntry>> callback)
     {
         // Entries are stored even when they do not fill the requested range, leaving gaps that
-        // HasFullPage later checks for.
-        GetCache(scope).PopulateWithGaps(entries);
+        // HasFullPage later checks for. A refused or failed query (null) fills nothing.
+        if (entries != null)
+            GetCache(scope).PopulateWithGaps(entries);
         callback(entries);
     }
 

@@ -230,8 +230,8 @@ public class EventBus
 	// ==============
 	// CLEAR LISTENERS
 	// ClearAll removes every listener. The instance version is subscribed
-	// to our OnNewLevelLoaded-event. This is to make sure we don't let any
-	// event listener remain after a scene has been swapped.
+	// to our OnNewLevelLoaded-event, again after each clear. This is to make
+	// sure we don't let any event listener remain after a scene has been swapped.
 	// ==============
 
 	public static void ClearAll()
@@ -244,6 +244,7 @@ public class EventBus
 			e.Current.Value.RemoveAllListeners();
 		}
 		Instance.m_eventDictionary.Clear();
+		AddListener(CoreEventType.OnNewLevelLoaded, s_instance.ClearAllListenersInstance);
 	}
 
 	// Instance version
@@ -252,6 +253,7 @@ public class EventBus
 		// Only the dictionary is dropped here; the UnityEvent objects themselves keep their
 		// listeners.
 		m_eventDictionary.Clear();
+		AddListener(CoreEventType.OnNewLevelLoaded, ClearAllListenersInstance);
 	}
 
 	// ==============

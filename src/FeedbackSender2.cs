@@ -34,7 +34,7 @@ public class FeedbackSender2 : UnityEngine.MonoBehaviour
         PendingFeedback pending = new PendingFeedback();
 
         pending = new PendingFeedback();
-        pending.Request = new FeedbackReport(category, platform, buildVersion, email, title, description, reproductionSteps, expectedResults);
+        pending.Request = new FeedbackReport(category, platform, buildVersion, description, title, reproductionSteps, email, expectedResults);
         pending.Screenshot = screenshot;
         pending.AttachScreenshot = attachScreenshot;
         pending.Callback = callback;

@@ -84,7 +84,7 @@ public class FloatRollingAverage : RollingAverage<float>
             m_buffer[i] = clearValue;
         }
 
-        Total = clearValue;
+        Total = clearValue * m_poolSize;
         Average = clearValue;
     }
 

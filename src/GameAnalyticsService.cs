@@ -94,6 +94,7 @@ public class GameAnalyticsService : AnalyticsServiceBase
             {
                 GameLog.LogException(LogCategory.Analytics, ex);
             }
+            EventCount++;
         }
         // Cleared whether or not the sampler let the event through, and also after a failed send.
         ClearParameters();

@@ -81,7 +81,7 @@ public class IntRollingAverage : RollingAverage<int>
         {
             m_buffer[i] = clearValue;
         }
-        Total = clearValue;
+        Total = clearValue * m_poolSize;
         Average = clearValue;
     }
 

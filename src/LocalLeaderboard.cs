@@ -31,8 +31,7 @@ public class LocalLeaderboard : CachedScoreUploader, ILeaderboard
 
   protected override void QueryCount(LeaderboardScope filter, Action<long> onComplete)
   {
-    // Always reports one entry whatever the filter.
-    onComplete.Invoke(1L);
+    onComplete.Invoke(ScoreFilters.FilterScores(entries, filter, platform).Count);
   }
 
   protected override void QueryEntries(ScoreRange range, LeaderboardScope filter, Action<List<LeaderboardEntry>> onComplete)

@@ -108,6 +108,7 @@ public class LoggedAnalyticsService : AnalyticsServiceBase
         {
 			GameLog.Log(LogCategory.Analytics, "Skipping send HeatmapEvent: {0}\n{1}", eventName, LogParameter(_data));
         }
+        ClearParameters();
     }
 
 	public void TrackHeatmapEvent(AnalyticsCollection.EventNames eventName, Vector3 eventPosition1, Vector3 eventPosition2, float levelSize, AnalyticsEventData eventData)
@@ -121,6 +122,7 @@ public class LoggedAnalyticsService : AnalyticsServiceBase
         {
 			GameLog.Log(LogCategory.Analytics, "Skipping send HeatmapEvent: {0}\n{1}", eventName, LogParameter(_data));
         }
+        ClearParameters();
     }
 
 	public void TrackHeatmapEvent(AnalyticsCollection.EventNames eventName, Transform eventPosition, float levelSize, AnalyticsEventData eventData)
@@ -136,6 +138,7 @@ public class LoggedAnalyticsService : AnalyticsServiceBase
         {
 			GameLog.Log(LogCategory.Analytics, "Skipping send HeatmapEvent: {0}\n{1}", eventName, LogParameter(_data));
         }
+        ClearParameters();
     }
 	
 	#endregion Public Members	

@@ -73,7 +73,7 @@ public class ParticleSystemSync : MonoBehaviour
                 m_gpuParticles[i].z = particles[i].remainingLifetime;
 
                 // Red ColorValue decides velocity direction
-                float red = particles[i].startColor.r;
+                float red = particles[i].startColor.r / 255f;
                 // Only the sign reaches the shader; red exactly 0.5 counts as negative.
                 m_gpuParticles[i].w = red > 0.5f ? 1 : -1; // Red > 0.5 -> Positive, Red <= 0.5 -> Negative
             }

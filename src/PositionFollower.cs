@@ -27,7 +27,10 @@ public class PositionFollower : MonoBehaviour
                 {
                     m_driver = found.transform; 
                 }
-                yield return null;
+                else
+                {
+                    yield return null;
+                }
             }   
         }
         // The offset is taken once, after the driver has been found, not from the scene layout.

@@ -198,9 +198,9 @@ public class Tween
 
 	private void UpdateHandle()
 	{
-		// The id depends only on from, to, ease and onUpdate, so two tweens with the same values
-		// share an id and Find returns the first.
-		int hash = from.GetHashCode() + to.GetHashCode() + easeFunction.GetHashCode() + onUpdate.GetHashCode();
+		// The id depends only on from, to, ease and onUpdate (its target and method), so two tweens
+		// with the same values share an id and Find returns the first.
+		int hash = from.GetHashCode() + to.GetHashCode() + easeFunction.GetHashCode() + onUpdate.GetHashCode() + onUpdate.Method.GetHashCode();
 		handle.id = hash;
 	}
 

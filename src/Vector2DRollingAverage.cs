@@ -83,7 +83,7 @@ public class Vector2DRollingAverage : RollingAverage<Vector2D>
         {
             m_buffer[i] = clearValue;
         }
-        Total = clearValue;
+        Total = clearValue * m_poolSize;
         Average = clearValue;
     }
 

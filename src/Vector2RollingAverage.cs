@@ -81,7 +81,7 @@ public class Vector2RollingAverage : RollingAverage<Vector2>
         {
             m_buffer[i] = clearValue;
         }
-        Total = clearValue;
+        Total = clearValue * m_poolSize;
         Average = clearValue;
     }
 

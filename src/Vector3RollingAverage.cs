@@ -81,7 +81,7 @@ public class Vector3RollingAverage : RollingAverage<Vector3>
         {
             m_buffer[i] = clearValue;
         }
-        Total = clearValue;
+        Total = clearValue * m_poolSize;
         Average = clearValue;
     }
 

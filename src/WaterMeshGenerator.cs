@@ -92,7 +92,7 @@ public class WaterMeshGenerator : MonoBehaviour
 		// rowCount is the number of vertices along x (width) and columnCount the number along z
 		// (height). For example, density 1 and width 10 give 11. The staggered layout packs rows
 		// closer together, so it needs more of them.
-		int columnCount = Mathf.CeilToInt( m_meshDensity * m_waterArea.height * ( isGrid  ? 1.0f : 1.118034f ) ) + 1;
+		int columnCount = Mathf.CeilToInt( m_meshDensity * m_waterArea.height * ( isGrid  ? 1.0f : 1.1547005f ) ) + 1;
 		
 		
 		// distance between columns

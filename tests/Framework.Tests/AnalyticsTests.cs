@@ -54,10 +54,16 @@ public class AnalyticsTests : EngineTest
 			service.TrackEvent(EventNames.Gameplay_FinishRoute, AnalyticsEventData.Always);
 			service.AddParameter(ParameterNames.Gameplay_Route, "C");
 			service.TrackEvent(EventNames.Gameplay_FinishRoute, AnalyticsEventData.Never);
+			service.AddParameter(ParameterNames.Gameplay_Route, "D");
 			service.TrackHeatmapEvent(EventNames.Gameplay_Crash, new GameObject("Car").transform, 10f, AnalyticsEventData.Always);
+			service.AddParameter(ParameterNames.Gameplay_Route, "E");
+			service.TrackHeatmapEvent(EventNames.Gameplay_Crash, Vector3.zero, 10f, 0f, AnalyticsEventData.Always);
+			service.AddParameter(ParameterNames.Gameplay_Route, "F");
+			service.TrackHeatmapEvent(EventNames.Gameplay_Crash, Vector3.zero, Vector3.one, 10f, AnalyticsEventData.Always);
+			service.AddParameter(ParameterNames.Gameplay_Route, "G");
 		});
 		Assert.Equal(1, log.Split("Parameter already in data list: Route").Length - 1);
-		Assert.Equal(2, service.EventCount);
+		Assert.Equal(4, service.EventCount);
 	}
 
 	[Fact]
@@ -76,6 +82,8 @@ public class AnalyticsTests : EngineTest
 		service.TrackEvent(EventNames.UserFlow_EnterGameplay, AnalyticsEventData.Always);
 		service.TrackEvent(EventNames.Social_LoginFail, AnalyticsEventData.Always);
 		service.TrackEvent(EventNames.UserFlow_ExitGameplay, AnalyticsEventData.Always);
+		service.TrackEvent(EventNames.Social_LoginFail, AnalyticsEventData.Never);
+		Assert.Equal(5, service.EventCount);
 		service.SetUserInfo("ann", 1990, Gender.Female);
 		Assert.Equal(new List<string>
 		{

@@ -63,7 +63,7 @@ public class AudioTests : EngineTest
 		AudioClip low = Clip("low"), high = Clip("high");
 		AudioClipGroup music = Group(false, Info(low, 1f), Info(high, 3f));
 		GameObject holder = new GameObject("Music");
-		var group = new AudioSourceGroup(holder.transform) { CrossfadeDuration = 0.1f };
+		var group = new AudioSourceGroup(holder.transform) { CrossfadeTime = 0.1f };
 		group.SetTargetIntensity(2f);
 		group.SetClipGroup(music);
 		group.RefreshPlayback();

@@ -26,6 +26,12 @@ public class ClockTweenEventTests : EngineTest
 		EventBus.ClearAll();
 		EventBus.Trigger(FeedbackStatus.StateChanged);
 		Assert.Equal(1, calls);
+
+		EventBus.Trigger(CoreEventType.OnNewLevelLoaded);
+		EventBus.AddListener(FeedbackStatus.StateChanged, listener);
+		EventBus.Trigger(CoreEventType.OnNewLevelLoaded);
+		EventBus.Trigger(FeedbackStatus.StateChanged);
+		Assert.Equal(1, calls);
 	}
 
 	[Fact]
@@ -121,6 +127,13 @@ public class ClockTweenEventTests : EngineTest
 		TweenController.StopTween(stopped);
 		Player.Run(3);
 		Assert.Equal(before + 1, values.Count);
+
+		var first = new List<float>();
+		var second = new List<float>();
+		TweenController.StartTween(0f, 1f, 0.1f, v => first.Add(v));
+		TweenController.StopTween(TweenController.StartTween(0f, 1f, 0.1f, v => second.Add(v)));
+		Player.Run(2);
+		Assert.Equal(3, first.Count);
 	}
 
 	[Fact]

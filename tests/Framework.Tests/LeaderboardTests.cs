@@ -38,7 +38,8 @@ public class LeaderboardTests : EngineTest
 
 		List<LeaderboardEntry> mine = Result<List<LeaderboardEntry>>(cb => board.GetEntries(new ScoreRange(0, 5), LeaderboardScope.Self, cb));
 		Assert.Equal(8000, mine.Single().Score);
-		Assert.Equal(1L, Result<long>(cb => board.GetCount(LeaderboardScope.All, cb)));
+		Assert.Equal(6L, Result<long>(cb => board.GetCount(LeaderboardScope.All, cb)));
+		Assert.Equal(0L, Result<long>(cb => board.GetCount(LeaderboardScope.Friends, cb)));
 		Assert.Equal(3L, Result<long>(cb => board.PostScore(9000, LeaderboardScope.All, cb)));
 		Assert.Equal(7L, Result<long>(cb => board.FetchScore(LeaderboardScope.All, cb)));
 		Assert.True(Result<bool>(cb => board.UploadScore(100, 2, false, cb)));

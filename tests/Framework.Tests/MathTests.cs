@@ -122,22 +122,30 @@ public class MathTests : EngineTest
 		floats.Add(9); floats.Add(12);
 		Assert.Equal(9f, floats.Average);
 		Assert.Equal(27f, floats.Total);
+		floats.Clear(10);
+		Assert.Equal(30f, floats.Total);
 
 		var ints = new IntRollingAverage();
 		ints.Initialize(2, 1);
+		Assert.Equal(2, ints.Total);
 		Assert.Equal(2, ints.Add(2));
 
 		var v2 = new Vector2RollingAverage();
 		v2.Initialize(2);
 		v2.Add(new Vector2(2, 4));
 		Assert.Equal(new Vector2(1, 2), v2.Average);
+		v2.Clear(Vector2.one);
+		Assert.Equal(new Vector2(2, 2), v2.Total);
 
 		var v2d = new Vector2DRollingAverage();
 		v2d.Initialize(2);
 		Assert.Equal(3f, v2d.Add(new Vector2D(6, 2)).x);
+		v2d.Clear(new Vector2D(1, 1));
+		Assert.Equal(2f, v2d.Total.x);
 
 		var v3 = new Vector3RollingAverage();
 		v3.Initialize(4, Vector3.one);
+		Assert.Equal(new Vector3(4, 4, 4), v3.Total);
 		v3.Add(new Vector3(5, 5, 5));
 		Assert.Equal(new Vector3(2, 2, 2), v3.Average);
 

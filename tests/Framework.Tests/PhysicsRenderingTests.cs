@@ -51,6 +51,8 @@ public class PhysicsRenderingTests : EngineTest
 		Assert.True(body.force.y > 0f);
 		Assert.Equal(0f, body.force.x);
 		Assert.True(body.forcePosition.y < 0f);
+		Assert.Equal(0f, body.forcePosition.x, 4);
+		Assert.Equal(0f, body.forcePosition.z, 4);
 		Assert.True(body.drag > 0.1f);
 
 		boat.transform.position = new Vector3(0, 3, 0);
@@ -132,7 +134,8 @@ public class PhysicsRenderingTests : EngineTest
 	[Fact]
 	public void FollowersFindTheirDriverByNameAndKeepOffsetAndAxes()
 	{
-		PositionFollower position = Spawn<PositionFollower>(("m_driverName", "Driver"));
+		PositionFollower position = Spawn<PositionFollower>(("m_driverName", "Driver"), ("m_keepInitialOffset", true));
+		position.transform.position = new Vector3(0, 5, -10);
 		TransformFollower rotation = Spawn<TransformFollower>(("m_driverName", "Driver"), ("m_transferRotY", true), ("m_keepInitialOffset", true));
 		rotation.transform.position = new Vector3(0, 1, 0);
 		Player.Run(2);
@@ -142,7 +145,7 @@ public class PhysicsRenderingTests : EngineTest
 		Player.Run(2);
 		driver.transform.position = new Vector3(6, 0, 0);
 		Player.Step(0.02f);
-		Assert.Equal(new Vector3(6, 0, 0), position.transform.position);
+		Assert.Equal(new Vector3(1, 5, -10), position.transform.position);
 		Assert.Equal(new Vector3(1, 1, 0), rotation.transform.position);
 
 		Transform anchor = new GameObject("Anchor").transform;
@@ -205,9 +208,10 @@ public class PhysicsRenderingTests : EngineTest
 		Assert.Equal(new Vector3(2, -10, 1), box.center);
 		Assert.True(box.isTrigger);
 
-		WaterMeshGenerator staggered = Spawn<WaterMeshGenerator>(("m_waterArea", new Rect(0, 0, 4, 2)), ("m_meshDensity", 1f), ("m_meshLayout", WaterMeshGenerator.WaterMeshLayout.Staggered));
+		WaterMeshGenerator staggered = Spawn<WaterMeshGenerator>(("m_waterArea", new Rect(0, 0, 4, 2.6f)), ("m_meshDensity", 1f), ("m_meshLayout", WaterMeshGenerator.WaterMeshLayout.Staggered));
 		Mesh stagger = staggered.GetComponent<MeshFilter>().sharedMesh;
-		Assert.Equal(20, stagger.vertices.Length);
+		Assert.Equal(25, stagger.vertices.Length);
+		Assert.True(stagger.vertices[24].z >= 2.6f);
 		Assert.Equal(0.5f, stagger.vertices[5].x, 4);
 		Assert.Equal(Mathf.Sqrt(0.75f), stagger.vertices[5].z, 4);
 		Assert.Equal(new Vector2(0.5f, Mathf.Sqrt(0.75f)), stagger.uv[5]);
@@ -314,7 +318,7 @@ public class PhysicsRenderingTests : EngineTest
 		system.SetParticles(new[]
 		{
 			new ParticleSystem.Particle { position = new Vector3(1, 2, 3), remainingLifetime = 0.5f, startColor = new Color32(255, 0, 0, 255) },
-			new ParticleSystem.Particle { position = new Vector3(4, 5, 6), remainingLifetime = 0.25f, startColor = new Color32(0, 0, 255, 255) },
+			new ParticleSystem.Particle { position = new Vector3(4, 5, 6), remainingLifetime = 0.25f, startColor = new Color32(100, 0, 255, 255) },
 		}, 2);
 		Material material = new Material(new Shader("Water"));
 		Spawn<ParticleSystemSync>(("m_particleCount", 3), ("m_particleSystem", system), ("m_targetMaterials", new[] { material }));

@@ -90,6 +90,9 @@ public class ServerTests : EngineTest, IClassFixture<GameServerFixture>
 		Assert.Equal(mine.Rank, Await(cb => board.FetchScore(scope, cb)));
 		Assert.Equal(1L, Await(cb => board.PostScore(1000000, scope, cb)));
 		Assert.Equal(-1L, Await(cb => board.FetchScore(LeaderboardScope.All, cb)));
+		bool refused = false;
+		board.GetEntries(new ScoreRange(0, 10), LeaderboardScope.All, e => refused = e == null);
+		RunUntil(() => refused);
 
 		int requests = server.Actions.Count;
 		Assert.Equal(entries, Await<List<LeaderboardEntry>>(cb => board.GetEntries(new ScoreRange(0, entries.Count), scope, cb)));
@@ -209,7 +212,7 @@ public class ServerTests : EngineTest, IClassFixture<GameServerFixture>
 		Assert.False(string.IsNullOrEmpty(id));
 		GameServer.Server.Report report = server.Reports[reports];
 		Assert.Equal((id, "1", 0), (report.Fields["userID"], report.Fields["category"], report.ScreenshotBytes));
-		Assert.Equal(BuildInfo.Version, report.Fields["version"]);
+		Assert.Equal((BuildInfo.Version, "It crashed"), (report.Fields["version"], report.Fields["description"]));
 
 		Assert.True(Await(cb => sender.Submit(FeedbackCategory.Bug, "", "Glitch", "", "", "", true, cb)));
 		Assert.Equal(id, new FeedbackIdentityStore().UserId);

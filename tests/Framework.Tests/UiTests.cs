@@ -197,7 +197,9 @@ public class UiTests : EngineTest
 		handler.OnPointerClick(new PointerEventData());
 		Player.Step(0.1f);
 		handler.OnPointerClick(new PointerEventData());
-		Assert.Equal(new List<string> { "single", "double", "single" }, seen);
+		Player.Step(0.1f);
+		handler.OnPointerClick(new PointerEventData());
+		Assert.Equal(new List<string> { "single", "double", "single", "single" }, seen);
 
 		SelectOnHover hover = Spawn<SelectOnHover>(("m_deselectOnExit", true));
 		Selectable selectable = hover.gameObject.AddComponent<Selectable>();

@@ -433,8 +433,9 @@ public class DoubleClickHandler : UnityEngine.MonoBehaviour, UnityEngine.EventSy
                 if (UnityEngine.Vector2.Distance(eventData.position, lastClickPosition) < m_doubleClickMaxPositionDelta) {
                     onDoubleClick();
                     lastClickTime = -1f;
+                } else {
+                    RecordClick(eventData.position);
                 }
-                RecordClick(eventData.position);
             } else {
                 RecordClick(eventData.position);
             }
