@@ -63,6 +63,8 @@ public class FloatRollingAverage : RollingAverage<float>
 
         m_buffer = new float[m_poolSize];
 
+        m_bufferIndex = 0;
+
         Clear(initialValue);
     }
 

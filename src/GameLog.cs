@@ -140,12 +140,18 @@ public static class GameLog
 			return;
 		}
 
+		// Without arguments the message is plain text, so its braces are doubled before formatting.
+		if (args.Length == 0)
+		{
+			message = message.Replace("{", "{{").Replace("}", "}}");
+		}
+
 		switch (level)
 		{
 			case LogLevel.Verbose:
 			case LogLevel.Info:
 				{
-					// The message is used as a format string, so literal braces in it must be
+					// With arguments the message is a format string, so literal braces in it must be
 					// doubled or formatting throws.
 					Debug.LogFormat(context, message, args);
 					break;

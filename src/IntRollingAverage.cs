@@ -61,6 +61,8 @@ public class IntRollingAverage : RollingAverage<int>
 
         m_buffer = new int[m_poolSize];
 
+        m_bufferIndex = 0;
+
         Clear(initialValue);
     }
 

@@ -19,36 +19,36 @@ public class KeyTweenDemo : MonoBehaviour
 
 	private void Update()
 	{
-	    // GetKey is true on every frame the key is held, so holding it restarts the same tween
-	    // each frame and keeps it at its start value.
-	    if(Input.GetKey(KeyCode.Alpha1))
+	    // GetKeyDown is true only on the frame the key goes down, so holding a key starts its tween
+	    // once.
+	    if(Input.GetKeyDown(KeyCode.Alpha1))
 	    {
 		    // Cached delegates avoid a new delegate each frame; reusing one keeps the handle hash
 		    // the same between presses.
 		    if (cachedLinear == null) { cachedLinear = Easing.Linear; }
 		    TweenController.StartTween(-2, 2, 2, SetHeight, cachedLinear);
 	    }
-	    if(Input.GetKey(KeyCode.Alpha2))
+	    if(Input.GetKeyDown(KeyCode.Alpha2))
 	    {
 		    if (cachedEaseInQuad == null) { cachedEaseInQuad = Easing.EaseInQuad; }
 		    TweenController.StartTween(-2, 2, 2, SetHeight, cachedEaseInQuad);
 	    }
-	    if(Input.GetKey(KeyCode.Alpha3))
+	    if(Input.GetKeyDown(KeyCode.Alpha3))
 	    {
 		    if (cachedEaseOutQuad == null) { cachedEaseOutQuad = Easing.EaseOutQuad; }
 		    TweenController.StartTween(-2, 2, 2, SetHeight, cachedEaseOutQuad);
 	    }
-	    if(Input.GetKey(KeyCode.Alpha4))
+	    if(Input.GetKeyDown(KeyCode.Alpha4))
 	    {
 		    if (cachedSmoothStep == null) { cachedSmoothStep = Easing.SmoothStep; }
 		    TweenController.StartTween(-2, 2, 2, SetHeight, cachedSmoothStep);
 	    }
-	    if(Input.GetKey(KeyCode.Alpha5))
+	    if(Input.GetKeyDown(KeyCode.Alpha5))
 	    {
 		    if (cachedCurveEase == null) { cachedCurveEase = Easing.CurveEase; }
 		    TweenController.StartTween(-2, 2, 2, SetHeight, cachedCurveEase);
 	    }
-	    if(Input.GetKey(KeyCode.Alpha6))
+	    if(Input.GetKeyDown(KeyCode.Alpha6))
 	    {
 		    if (cachedSoftEase == null) { cachedSoftEase = Easing.SoftEase; }
 		    TweenController.StartTween(-2, 2, 2, SetHeight, cachedSoftEase);

@@ -121,7 +121,15 @@ internal class ThreadCallbackBehaviour : MonoBehaviour
 
 		for(int i=0; i<pending.Length; i++)
 		{
-			pending[i]();
+			// The batch has left the queue, so an action that throws must not stop the rest of it.
+			try
+			{
+				pending[i]();
+			}
+			catch(Exception e)
+			{
+				GameLog.LogException(e);
+			}
 		}
 	}
 }

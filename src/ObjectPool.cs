@@ -17,10 +17,11 @@ public class ObjectPool
 
     /// <summary>
     /// Prewarming sets the prefab's own active state so copies are created already in their
-    /// released state. The final acquire and release leaves at least one instance available.
+    /// released state. The final acquire and release leaves at least one instance available, unless
+    /// the pool starts empty and may not grow.
     /// </summary>
-    public ObjectPool(GameObject prefab, int capacity, Scene scene, bool prewarm = false, bool deactivateOnRelease = true, bool canGrow = true) { m_active = new List<PooledItem>(capacity); m_available = new List<GameObject>(capacity); m_prefab = prefab; m_deactivateOnRelease = deactivateOnRelease; m_canGrow = canGrow; m_group = new GameObject(m_prefab.name + "_runTime_group").transform; m_group.position = Vector3.zero; m_group.rotation = Quaternion.identity; SceneManager.MoveGameObjectToScene(m_group.gameObject, scene); if (prewarm) { prefab.SetActive(!m_deactivateOnRelease); for (int i = 0; i < capacity; i++) m_available.Add(CreateInstance()); } GameObject first = Acquire(null); first.SetActive(false); Release(0); }
-    public void DestroyAll() { foreach (PooledItem item in m_active) Object.Destroy(item.Instance); foreach (GameObject instance in m_available) Object.Destroy(instance); m_active.Clear(); m_available.Clear(); m_prefab = null; }
+    public ObjectPool(GameObject prefab, int capacity, Scene scene, bool prewarm = false, bool deactivateOnRelease = true, bool canGrow = true) { m_active = new List<PooledItem>(capacity); m_available = new List<GameObject>(capacity); m_prefab = prefab; m_deactivateOnRelease = deactivateOnRelease; m_canGrow = canGrow; m_group = new GameObject(m_prefab.name + "_runTime_group").transform; m_group.position = Vector3.zero; m_group.rotation = Quaternion.identity; SceneManager.MoveGameObjectToScene(m_group.gameObject, scene); if (prewarm) { prefab.SetActive(!m_deactivateOnRelease); for (int i = 0; i < capacity; i++) m_available.Add(CreateInstance()); } GameObject first = Acquire(null); if (first != null) { first.SetActive(false); Release(0); } }
+    public void DestroyAll() { foreach (PooledItem item in m_active) Object.Destroy(item.Instance); foreach (GameObject instance in m_available) Object.Destroy(instance); m_active.Clear(); m_available.Clear(); Object.Destroy(m_group.gameObject); m_prefab = null; }
     /// <summary>
     /// Walks backward so removing entry i does not skip the next one; returns the active count from
     /// before any release.

@@ -34,7 +34,7 @@ public class PositionFollower : MonoBehaviour
             }   
         }
         // The offset is taken once, after the driver has been found, not from the scene layout.
-        if(m_keepInitialOffset){
+        if(m_keepInitialOffset && m_driver != null){
             m_offset = transform.position - m_driver.position;
         }
     }

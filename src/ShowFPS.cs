@@ -33,6 +33,8 @@ public class ShowFPS : MonoBehaviour
 	private void OnToggle()
 	{
 		m_enabled = !m_enabled;
+		// The time hidden is no frame time, so the counter starts timing again from now.
+		m_lastRealTime = Time.realtimeSinceStartup;
 		PlayerPrefs.SetInt("showFPS_visible", m_enabled ? 1 : 0);
 		LogState();
 		UpdateVisibility();

@@ -72,7 +72,7 @@ public class TransformFollower : MonoBehaviour
 		}
 		
 		
-		if(m_keepInitialOffset)
+		if(m_keepInitialOffset && m_driver != null)
 		{
 			m_offset = transform.position - m_driver.position;
 		}

@@ -243,10 +243,11 @@ public class Tween
 		}
 		else
 		{
-			// The last step always reports the exact end value, since progress may overshoot 1.
+			// The last step always reports the exact end value, since progress may overshoot 1. The
+			// tween is finished before onComplete, so a callback that restarts it keeps it running.
 			onUpdate(to);
-			if (onComplete != null) { onComplete(); }
 			IsFinished = true;
+			if (onComplete != null) { onComplete(); }
 		}
 
 		return IsFinished;

@@ -63,6 +63,8 @@ public class Vector2DRollingAverage : RollingAverage<Vector2D>
 
         m_buffer = new Vector2D[m_poolSize];
 
+        m_bufferIndex = 0;
+
         Clear(initialValue);
     }
 

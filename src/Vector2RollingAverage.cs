@@ -61,6 +61,8 @@ public class Vector2RollingAverage : RollingAverage<Vector2>
 
         m_buffer = new Vector2[m_poolSize];
 
+        m_bufferIndex = 0;
+
         Clear(initialValue);
     }
 

@@ -61,6 +61,8 @@ public class Vector3RollingAverage : RollingAverage<Vector3>
 
         m_buffer = new Vector3[m_poolSize];
 
+        m_bufferIndex = 0;
+
         Clear(initialValue);
     }
 

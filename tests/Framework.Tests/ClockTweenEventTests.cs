@@ -134,6 +134,14 @@ public class ClockTweenEventTests : EngineTest
 		TweenController.StopTween(TweenController.StartTween(0f, 1f, 0.1f, v => second.Add(v)));
 		Player.Run(2);
 		Assert.Equal(3, first.Count);
+
+		int laps = 0;
+		TweenHandle loop = default;
+		UnityEngine.Events.UnityAction restart = null;
+		restart = () => { laps++; TweenController.StartTween(loop, 0f, 1f, 0.1f, onUpdate, restart); };
+		loop = TweenController.StartTween(0f, 1f, 0.1f, onUpdate, restart);
+		Player.Run(12);
+		Assert.Equal(2, laps);
 	}
 
 	[Fact]
@@ -170,6 +178,7 @@ public class ClockTweenEventTests : EngineTest
 		{
 			GameLog.Log("quiet {0}", 1);
 			GameLog.LogWarning(LogCategory.Audio, "loud {0}", 2);
+			GameLog.LogWarning("set {x}");
 			try { throw new InvalidOperationException("boom"); }
 			catch (Exception e) { GameLog.LogException(LogCategory.Network, e); }
 		}
@@ -177,6 +186,7 @@ public class ClockTweenEventTests : EngineTest
 		string text = output.ToString();
 		Assert.DoesNotContain("quiet", text);
 		Assert.Contains("loud 2", text);
+		Assert.Contains("set {x}", text);
 		Assert.Contains("boom", text);
 	}
 }

@@ -188,6 +188,7 @@ public class EngineServiceTests : EngineTest
 		var fixedPool = new ObjectPool(prefab, 1, SceneManager.GetActiveScene(), true, true, false);
 		Assert.NotNull(fixedPool.Acquire(null));
 		Assert.Null(fixedPool.Acquire(null));
+		Assert.Null(new ObjectPool(prefab, 1, SceneManager.GetActiveScene(), false, true, false).Acquire(null));
 
 		pool.DestroyAll();
 		Player.Step(0.02f);
