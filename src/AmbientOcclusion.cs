@@ -63,9 +63,9 @@ public class AmbientOcclusion {
 				skyColor.z = skyColor.x;
 			}else{
 				Color gradientColor = m_ambientGradient.Evaluate(elevation/maxElevation);
-				skyColor.x += gradientColor.r;
-				skyColor.y += gradientColor.g;
-				skyColor.z += gradientColor.b;
+				skyColor.x = gradientColor.r;
+				skyColor.y = gradientColor.g;
+				skyColor.z = gradientColor.b;
 			}
 			// The zenith ring casts a single ray, since every azimuth points the same way there.
 			samples = elevation>0?azimuthSteps:1;
@@ -82,8 +82,7 @@ public class AmbientOcclusion {
 					hits ++;
 				}
 			}
-			// skyColor accumulates ring by ring, so later rings carry the sum of all gradient
-			// colours so far.
+			// Each ring is weighted by its own gradient colour.
 			Vector3 unoccluded = skyColor*(samples-hits);
 			total += unoccluded;
 			weight += skyColor*samples;

@@ -100,6 +100,7 @@ public class AudioSourceGroup
 	{
 		m_first.Stop();
 		m_second.Stop();
+		m_transition = false;
 		IsPlaying = false;
 	}
 	#endregion

@@ -37,9 +37,12 @@ public class CrossfadeAudioSource : MonoBehaviour
 	#region MonoBehaviour methods
 	private void OnEnable()
 	{
-		// New child sources are created on every enable.
-		m_first = CreateAudioSource();
-		m_second = CreateAudioSource();
+		// The child sources are created on the first enable and kept when enabled again.
+		if ( m_first == null )
+		{
+			m_first = CreateAudioSource();
+			m_second = CreateAudioSource();
+		}
 
 		IsPlaying = false;
 	}
@@ -117,8 +120,9 @@ public class CrossfadeAudioSource : MonoBehaviour
 		m_first.clip = ac;
 		m_first.Play();
 		// The new source starts silent and the coroutine ramps it up. A fade started earlier is
-		// not stopped and keeps writing these volumes.
+		// stopped, so only one fade writes these volumes.
 		m_first.volume = 0;
+		StopCoroutine( "CrossFade" );
 		StartCoroutine( "CrossFade", crossfadeTime );
 		IsPlaying = true;
 	}

@@ -188,12 +188,8 @@ public class PlanarWaterReflection : MonoBehaviour
 
 	private void OnDisable()
 	{
-		// In play mode the texture and cameras are kept; they are destroyed only in edit mode.
-		if ( Application.isPlaying )
-		{
-			return;
-		}
-
+		// The texture and cameras are destroyed in play and edit mode alike; the next render
+		// creates them again.
 		if ( m_reflectionTexture )
 		{
 			DestroyImmediate( m_reflectionTexture );

@@ -127,10 +127,10 @@ public class WaterMeshGenerator : MonoBehaviour
 				
 				if ( m_spannedUV )
 				{
-					// Spanned UVs divide by the count rather than count-1. With rowCount 11, the
-					// last u is 10/11. Otherwise the UVs are the local XZ position, so the texture
-					// repeats every unit.
-					uvs.Add( new Vector2( ( column + ( isOddRow ? uvColumnOffset : 0.0f ) ) / rowCount, ( float )row / ( float )columnCount ) );
+					// Spanned UVs divide by count-1, so the last vertex reaches 1: with rowCount 11
+					// the last u is 10/10. Otherwise the UVs are the local XZ position, so the
+					// texture repeats every unit.
+					uvs.Add( new Vector2( ( column + ( isOddRow ? uvColumnOffset : 0.0f ) ) / ( rowCount - 1 ), ( float )row / ( float )( columnCount - 1 ) ) );
 				} else {
 					int lastIndex = vertices.Count - 1;
 					uvs.Add( new Vector2( vertices[ lastIndex ].x, vertices[ lastIndex ].z ) );
@@ -140,7 +140,7 @@ public class WaterMeshGenerator : MonoBehaviour
 
 
 				// The second UV channel is always spanned, whatever m_spannedUV is set to.
-				uvs2.Add( new Vector2( ( column + ( isOddRow ? uvColumnOffset : 0.0f ) ) / rowCount, ( float )row / ( float )columnCount ) );
+				uvs2.Add( new Vector2( ( column + ( isOddRow ? uvColumnOffset : 0.0f ) ) / ( rowCount - 1 ), ( float )row / ( float )( columnCount - 1 ) ) );
 				
 				// current-rowCount is the vertex directly below in the previous row. Each vertex
 				// after the first row and column closes one quad made of two triangles.
@@ -180,6 +180,8 @@ public class WaterMeshGenerator : MonoBehaviour
 
 
 
+		// A 16-bit index buffer reaches only 65535 vertices, so larger meshes take 32-bit indices.
+		m_mesh.indexFormat = vertices.Count > 65535 ? UnityEngine.Rendering.IndexFormat.UInt32 : UnityEngine.Rendering.IndexFormat.UInt16;
 		m_mesh.SetVertices( vertices );
 		m_mesh.SetUVs( 0, uvs );
 		m_mesh.SetUVs( 1, uvs2 );
@@ -208,6 +210,18 @@ public class WaterMeshGenerator : MonoBehaviour
 		// water plane at y = 0. For example, the centre y is -10.
 		m_boxCollider.center   = new Vector3( m_waterArea.center.x,   -m_boxCollider.size.y * 0.5f,  m_waterArea.center.y );
 		m_boxCollider.isTrigger    = true;
+	}
+
+
+
+
+
+
+
+	// The generated mesh is not saved with the scene, so it goes with the component.
+	private void OnDestroy()
+	{
+		DestroyImmediate( m_mesh );
 	}
 
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's rendering, plain: nothing is drawn. Cameras keep their settings
 // and matrices and count their renders, materials keep the properties set on them, meshes keep
-// their data, command buffers record their commands, particle systems hold the particles the host
+// their data (refusing indices a 16-bit index format can't hold), command buffers record their commands, particle systems hold the particles the host
 // sets. The host's render pass (Player.Step) calls OnWillRenderObject, OnPreRender and
 // OnPostRender per enabled camera.
 using System.Collections.Generic;
@@ -102,6 +102,7 @@ namespace UnityEngine
 		public Vector3[] normals { get; private set; } = new Vector3[0];
 		public int[] triangles { get; private set; } = new int[0];
 		public Bounds bounds { get; set; }
+		public IndexFormat indexFormat { get; set; }
 		public Vector2[] uv => GetUVs(0);
 		Vector2[] GetUVs(int channel) => m_uvs.TryGetValue(channel, out Vector2[] uvs) ? uvs : new Vector2[0];
 
@@ -109,7 +110,12 @@ namespace UnityEngine
 		public void SetVertices(List<Vector3> values) => vertices = values.ToArray();
 		public void SetNormals(List<Vector3> values) => normals = values.ToArray();
 		public void SetUVs(int channel, List<Vector2> values) => m_uvs[channel] = values.ToArray();
-		public void SetTriangles(List<int> values, int submesh) => triangles = values.ToArray();
+		/// <summary>A 16-bit index buffer holds no index above 65535: such triangles are refused with an error.</summary>
+		public void SetTriangles(List<int> values, int submesh)
+		{
+			if (indexFormat == IndexFormat.UInt16 && values.Exists(i => i > 65535)) { Debug.LogError("Mesh.SetTriangles: an index is above 65535 with a 16-bit index format."); return; }
+			triangles = values.ToArray();
+		}
 		public void RecalculateBounds()
 		{
 			Bounds b = new Bounds(vertices.Length > 0 ? vertices[0] : Vector3.zero, Vector3.zero);
@@ -261,6 +267,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
+	public enum IndexFormat { UInt16, UInt32 }
 	public enum CameraEvent { BeforeDepthTexture, AfterDepthTexture, BeforeForwardOpaque = 4, AfterForwardOpaque = 5, AfterSkybox = 10 }
 	public enum BuiltinRenderTextureType { CurrentActive = 1, ResolvedDepth = 19 }
 

@@ -124,6 +124,16 @@ public class AudioTests : EngineTest
 		Assert.Equal(1.5f, a.pitch);
 		crossfade.Stop();
 		Assert.False(b.isPlaying);
+
+		crossfade.enabled = false;
+		crossfade.enabled = true;
+		Assert.Equal(2, crossfade.GetComponentsInChildren<AudioSource>().Length);
+		crossfade.Play(first);
+		Player.Run(3);
+		crossfade.Play(second);
+		Player.Run(3);
+		Assert.True(b.isPlaying);
+		Assert.Equal(0.48f, a.volume, 3);
 	}
 
 	[Fact]

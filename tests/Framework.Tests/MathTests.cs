@@ -221,5 +221,13 @@ public class MathTests : EngineTest
 		Assert.True(spline.GetPoint(1).localPosition.x > 0f && spline.GetPoint(1).localPosition.x < 4f);
 		Assert.Equal(new Vector3(14, 0, 0), spline.EvaluatePosition(1, 2, 1f, Space.World));
 		Assert.Equal(Vector3.right, spline.EvaluateTangent(1, 2, 0.5f, Space.Self));
+
+		var curve = new Spline(holder.transform);
+		curve.InsertPoint(0, Vector3.zero, new Vector3(0, 0, 3), Space.Self);
+		curve.InsertPoint(1, new Vector3(4, 0, 0), new Vector3(0, 0, -3), Space.Self);
+		Vector3 quarter = curve.EvaluatePosition(0, 1, 0.25f, Space.Self), threeQuarters = curve.EvaluatePosition(0, 1, 0.75f, Space.Self);
+		curve.SubdivideSegment(0, 0.5f);
+		Assert.True(Vector3.Distance(quarter, curve.EvaluatePosition(0, 1, 0.5f, Space.Self)) < 0.001f);
+		Assert.True(Vector3.Distance(threeQuarters, curve.EvaluatePosition(1, 2, 0.5f, Space.Self)) < 0.001f);
 	}
 }

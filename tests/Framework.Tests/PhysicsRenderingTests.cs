@@ -184,11 +184,13 @@ public class PhysicsRenderingTests : EngineTest
 		Assert.True(ground.GetComponent<BoxCollider>().enabled);
 		Assert.Null(ground.GetComponent<MeshCollider>());
 
-		Assert.Equal(Color.white, ao.CalculateAmbient(Vector3.zero, false));
+		Color open = ao.CalculateAmbient(Vector3.zero, false);
+		Assert.All(new[] { open.r, open.g, open.b }, c => Assert.Equal(1f, c, 5));
 		Assert.Equal(Color.white, ao.CalculateAmbient(Vector3.zero, true));
 		Box("Roof", new Vector3(0, 4, 0), new Vector3(100, 1, 100), 3);
+		// The roof covers the rings up to 59 degrees from the zenith: 55 of the 82 rays.
 		Color covered = ao.CalculateAmbient(Vector3.zero, false);
-		Assert.InRange(covered.r, 0.1f, 0.8f);
+		Assert.Equal(0.1f + 0.9f * 27f / 82f, covered.r, 4);
 		Assert.InRange(ao.CalculateAmbient(Vector3.zero, true).g, 0.1f, 0.8f);
 	}
 
@@ -200,7 +202,7 @@ public class PhysicsRenderingTests : EngineTest
 		Assert.Equal(15, mesh.vertices.Length);
 		Assert.Equal(48, mesh.triangles.Length);
 		Assert.Equal(new Vector3(4, 0, 2), mesh.vertices[14]);
-		Assert.Equal(new Vector2(0.8f, 2f / 3f), mesh.uv[14]);
+		Assert.Equal(new Vector2(1f, 1f), mesh.uv[14]);
 		Assert.Equal(Vector3.up, mesh.normals[3]);
 		Assert.Equal(new Vector3(4, 0, 2), mesh.bounds.size);
 		BoxCollider box = grid.GetComponent<BoxCollider>();
@@ -216,6 +218,9 @@ public class PhysicsRenderingTests : EngineTest
 		Assert.Equal(Mathf.Sqrt(0.75f), stagger.vertices[5].z, 4);
 		Assert.Equal(new Vector2(0.5f, Mathf.Sqrt(0.75f)), stagger.uv[5]);
 		Assert.Null(staggered.GetComponent<BoxCollider>());
+
+		WaterMeshGenerator large = Spawn<WaterMeshGenerator>(("m_waterArea", new Rect(0, 0, 300, 300)), ("m_meshDensity", 1f));
+		Assert.Equal(300 * 300 * 6, large.GetComponent<MeshFilter>().sharedMesh.triangles.Length);
 	}
 
 	[Fact]
@@ -256,6 +261,15 @@ public class PhysicsRenderingTests : EngineTest
 		Player.Step(0.02f);
 		Assert.True(Shader.IsKeywordEnabled("WATER_SIMPLE"));
 		Assert.Equal(2, reflection.renderCount);
+
+		PlanarWaterReflection component = plane.GetComponent<PlanarWaterReflection>();
+		component.enabled = false;
+		Assert.Equal(2, Object.FindObjectsOfType<Camera>().Length);
+		Assert.True(texture == null);
+		water.SetOverrideTag("WATERMODE", "Reflective");
+		component.enabled = true;
+		Player.Step(0.02f);
+		Assert.Equal(4, Object.FindObjectsOfType<Camera>().Length);
 	}
 
 	[Fact]

@@ -102,8 +102,11 @@ namespace Pelnevia.Framework.Graphics{
 			Vector3 value = r0 * opct + r1 * pct;	// get the final point along the pct-length
 
 			Vector3 position = value;
-			// r1 - r0 is the curve direction at pct, used as the new point's local tangent.
-			Vector3 tangent = r1 - r0;
+			// The halves keep the old curve: the new point's tangent reaches back to r0, and the
+			// neighbours' tangents shrink to q0 and q2. At pct 0.5 both halves match exactly.
+			Vector3 tangent = value - r0;
+			m_splinePoints[index].localTangent = q0 - p0;
+			m_splinePoints[index+1].localTangent = p3 - q2;
 
 			// Inserted in local space so the result does not depend on the current transform.
 			InsertPoint(index+1, position, tangent, Space.Self);
