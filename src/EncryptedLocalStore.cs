@@ -34,13 +34,14 @@ public class EncryptedLocalStore
             FileStream keyStream = new FileStream(Application.persistentDataPath + "/local0" + suffix + ".data", FileMode.Open);
             key = new byte[keyStream.Length];
             keyStream.Read(key, 0, key.Length);
+            // Closed before the IV file is opened, so the catch can rewrite the key file.
+            keyStream.Close();
 
             // The key file is read before the IV file; if only the IV file is missing, the catch
             // still replaces the key too.
             FileStream ivStream = new FileStream(Application.persistentDataPath + "/local1" + suffix + ".data", FileMode.Open);
             iv = new byte[ivStream.Length];
             ivStream.Read(iv, 0, iv.Length);
-            keyStream.Close();
             ivStream.Close();
         }
         catch

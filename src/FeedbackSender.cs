@@ -119,6 +119,8 @@ internal class FeedbackSender
 			httpWebRequest.ContentLength = body.TotalLength;
 			WebFetchState fetchState = new WebFetchState();
 			fetchState.HttpRequest = httpWebRequest;
+			// The event is shared by every send, so it is unset before this one starts.
+			DoneEvent.Reset();
 			System.IAsyncResult asyncResult = httpWebRequest.BeginGetRequestStream(OnRequestStream, fetchState);
 			System.Threading.ThreadPool.RegisterWaitForSingleObject(asyncResult.AsyncWaitHandle, OnTimeout, httpWebRequest, TimeoutMs, true);
 			callback = onComplete;
@@ -143,15 +145,18 @@ internal class FeedbackSender
 			WebFetchState fetchState = (WebFetchState)result.AsyncState;
 			System.Net.HttpWebRequest request = fetchState.HttpRequest;
 			System.IO.Stream requestStream = request.EndGetRequestStream(result);
-			using (System.IO.Stream stream = request.GetRequestStream())
+			using (System.IO.Stream stream = requestStream)
 			{
 				body.WriteTo(stream);
 				stream.Close();
 			}
-			request.BeginGetResponse(OnResponse, fetchState);
+			// The response wait has its own timeout, so a server that never answers is aborted too.
+			System.IAsyncResult responseResult = request.BeginGetResponse(OnResponse, fetchState);
+			System.Threading.ThreadPool.RegisterWaitForSingleObject(responseResult.AsyncWaitHandle, OnTimeout, request, TimeoutMs, true);
 		}
-		catch (System.Exception)
+		catch (System.Exception ex)
 		{
+			((WebFetchState)result.AsyncState).TextBuilder.Append("Sending feedback failed.\nMessage: " + ex.Message);
 			DoneEvent.Set();
 		}
 	}
@@ -174,8 +179,12 @@ internal class FeedbackSender
 			streamReader.Close();
 			fetchState.HttpResponse.Close();
 		}
-		catch (System.Exception)
+		catch (System.Exception ex)
 		{
+			// The caller gets the failure in place of a response, and the response is closed.
+			WebFetchState failedState = (WebFetchState)result.AsyncState;
+			failedState.TextBuilder.Append("Sending feedback failed.\nMessage: " + ex.Message);
+			failedState.HttpResponse?.Close();
 		}
 		// Set even when reading the response threw, so a failed response still releases the
 		// waiting caller.

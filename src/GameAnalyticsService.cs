@@ -139,8 +139,10 @@ public class GameAnalyticsService : AnalyticsServiceBase
                 break;
             case EventNames.Gameplay_FinishSection:
                 GameAnalyticsSDK.GameAnalytics.SetCustomDimension01(GetInputType(_data[ParameterNames.Gameplay_Controls].ToString()));
-                // The builder is empty at this point, so a design event with an empty name is
-                // dispatched before the per-value events.
+                // The design event of the finish itself goes before the per-value events.
+                _workingStringBuilder.Append("Route ").Append(_data[ParameterNames.Gameplay_Route]);
+                _workingStringBuilder.Append(":").Append(_data[ParameterNames.Gameplay_Section]);
+                _workingStringBuilder.Append(":").Append(eventName.ToEventKey());
                 DispatchEventToService(_workingStringBuilder.ToString());
                 float pointer = 0f;
                 foreach (KeyValuePair<ParameterNames, object> kvp in _data)
@@ -156,15 +158,19 @@ public class GameAnalyticsService : AnalyticsServiceBase
                         if (kvp.Key != ParameterNames.None)
                         {
                             System.Type t = kvp.Value.GetType();
-                            // float, int and long become the float value; any other type is warned
-                            // about but still sent with the previous value of pointer, or 0 the
-                            // first time.
+                            // float, int, long and double become the float value, a bool 1 or 0;
+                            // any other type is warned about but still sent with the previous value
+                            // of pointer, or 0 the first time.
                             if (t == typeof(float))
                                 pointer = (float)kvp.Value;
                             else if (t == typeof(int))
                                 pointer = (int)kvp.Value;
                             else if (t == typeof(long))
                                 pointer = (long)kvp.Value;
+                            else if (t == typeof(double))
+                                pointer = (float)(double)kvp.Value;
+                            else if (t == typeof(bool))
+                                pointer = (bool)kvp.Value ? 1f : 0f;
                             else
                                 GameLog.LogWarning("Unsupported type for GameAnalytics tracking: {0}", t.Name);
                             _workingStringBuilder.Append(":").Append(kvp.Key.ToParameterKey());

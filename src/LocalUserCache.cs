@@ -61,6 +61,9 @@ public class LocalUserCache : UserCacheBase
       // One reused row object; columns are id, name and optional email.
       while (csvFileReader.ReadRow(row))
       {
+        // Name and email start empty on each row, so a short row takes nothing from the one before.
+        nodeName = string.Empty;
+        emailText = string.Empty;
         int num2 = 0;
         bool flag = true;
         foreach (string item in row)

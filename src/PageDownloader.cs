@@ -42,14 +42,18 @@ internal class PageDownloader
 
 			WebFetchState fetchState = new WebFetchState();
 			fetchState.HttpRequest = request;
+			// The event is shared by every fetch, so it is unset before this one starts.
+			DoneEvent.Reset();
 			System.IAsyncResult asyncResult = request.BeginGetResponse(OnResponse, fetchState);
 			// Runs OnTimeout once (executeOnlyOnce is true); if the request has not completed
 			// within 15000 ms, the request is aborted.
 			System.Threading.ThreadPool.RegisterWaitForSingleObject(asyncResult.AsyncWaitHandle, OnTimeout, request, TimeoutMs, true);
 			callback = onComplete;
-			// Released by OnRead at end of stream, or by either callback on a WebException.
+			// Released by OnRead at end of stream or on a failed read, or by OnResponse on a
+			// WebException.
 			DoneEvent.WaitOne();
-			fetchState.HttpResponse.Close();
+			// No response is there when the connection failed; the text then holds the failure.
+			fetchState.HttpResponse?.Close();
 			callback(fetchState.TextBuilder.ToString());
 		}
 		catch (System.Net.WebException exception)
@@ -74,8 +78,9 @@ internal class PageDownloader
 			System.IAsyncResult asyncResult = responseStream.BeginRead(fetchState.Buffer, 0, BufferSize, OnRead, fetchState);
 			return;
 		}
-		catch (System.Net.WebException)
+		catch (System.Net.WebException exception)
 		{
+			((WebFetchState)result.AsyncState).TextBuilder.Append("Connecting to server failed.\nMessage: " + exception.Message);
 			DoneEvent.Set();
 			return;
 		}
@@ -92,8 +97,10 @@ internal class PageDownloader
 			// waiting caller released.
 			if (num > 0)
 			{
-				// Each chunk of up to 1024 bytes is decoded on its own as ASCII and appended.
-				fetchState.TextBuilder.Append(System.Text.Encoding.ASCII.GetString(fetchState.Buffer, 0, num));
+				// Each chunk of up to 1024 bytes is decoded as UTF-8 and appended; the decoder keeps a
+				// character split across two chunks.
+				char[] chars = new char[BufferSize];
+				fetchState.TextBuilder.Append(chars, 0, fetchState.TextDecoder.GetChars(fetchState.Buffer, 0, num, chars, 0));
 				System.IAsyncResult asyncResult = responseStream.BeginRead(fetchState.Buffer, 0, BufferSize, OnRead, fetchState);
 			}
 			else
@@ -105,6 +112,11 @@ internal class PageDownloader
 		catch (System.Net.WebException ex)
 		{
 			UnityEngine.Debug.LogError(string.Format("ReadCallBack Exception raised!\nMessage: {0}\nStatus: {1}", ex.Message, ex.Status));
+			DoneEvent.Set();
+		}
+		catch (System.Exception)
+		{
+			// Any other failed read releases the waiting caller too.
 			DoneEvent.Set();
 		}
 	}

@@ -42,7 +42,7 @@ public class PlayerProfileService : ISocialPlatform {
 	}
 
 	public bool IsCloudBacked {
-		get { return true; }
+		get { return false; }
 	}
 
 	public bool IsEncrypted {

@@ -539,11 +539,12 @@ public partial class SocialApiClient : MonoBehaviour
 			{
 				JSON_USERPROFILE JU = Response.userProfiles[i];
 
-				// state and lbicon are parsed with int.Parse. A missing or non-numeric value
-				// throws and ends the coroutine before the callback runs.
+				// A missing or non-numeric state or lbicon reads as 0 (None).
+				int.TryParse(JU.state, out int state);
+				int.TryParse(JU.lbicon, out int lbicon);
 				UPRs[i] = new UserProfile(JU.id, JU.name, JU.imageURI,
-					(AvatarKind)int.Parse(JU.state),
-					(UserLeaderboardIcon)int.Parse(JU.lbicon));
+					(AvatarKind)state,
+					(UserLeaderboardIcon)lbicon);
 
 				if (!string.IsNullOrEmpty(JU.meta))
 				{

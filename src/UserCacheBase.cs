@@ -87,9 +87,13 @@ public abstract class UserCacheBase
         // this batch.
         string[] array = new string[pendingCallbacks.Keys.Count];
         pendingCallbacks.Keys.CopyTo(array, 0);
+        // The batch takes its callbacks along, so a request made while it loads starts the next
+        // batch.
+        Dictionary<string, System.Action<FetchedProfile>> batch = pendingCallbacks;
+        pendingCallbacks = new Dictionary<string, System.Action<FetchedProfile>>();
         LoadUsers(array, delegate(FetchedProfile[] profiles)
         {
-          CacheUsers(profiles);
+          CacheUsers(profiles, batch);
         });
       }, 2);
     }
@@ -106,11 +110,13 @@ public abstract class UserCacheBase
   }
 
   /// <summary>
-  /// Stores each profile and invokes the callbacks waiting on its id, then drops all pending
-  /// callbacks, including those for ids that came back without a profile.
+  /// Stores each profile and invokes the callbacks waiting on its id (in the batch's callbacks, or
+  /// else the pending ones), then drops all of those callbacks, including those for ids that came
+  /// back without a profile.
   /// </summary>
-  protected void CacheUsers(FetchedProfile[] profiles)
+  protected void CacheUsers(FetchedProfile[] profiles, Dictionary<string, System.Action<FetchedProfile>> callbacks = null)
   {
+    callbacks = callbacks ?? pendingCallbacks;
     FetchedProfile[] array = profiles;
     foreach (FetchedProfile profile in array)
     {
@@ -122,12 +128,11 @@ public abstract class UserCacheBase
       {
         cachedProfiles[profile.UserId] = profile;
       }
-      if (pendingCallbacks.TryGetValue(profile.UserId, out var value) && value != null)
+      if (callbacks.TryGetValue(profile.UserId, out var value) && value != null)
       {
         value.Invoke(profile);
       }
     }
-    // Clearing empties the queue, so the next FetchUser schedules a new batch.
-    pendingCallbacks.Clear();
+    callbacks.Clear();
   }
 }

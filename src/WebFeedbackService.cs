@@ -91,7 +91,7 @@ internal class WebFeedbackService : FeedbackServiceBase
         }
 
         // One callback slot is shared, which holds only because the busy check admits a single
-        // job.
+        // job; Complete takes the callback out of it.
         pendingCallback = callback;
         ThreadPool.QueueUserWorkItem(work, state);
     }
@@ -104,10 +104,11 @@ internal class WebFeedbackService : FeedbackServiceBase
             isBusy = false;
 
             // The callback and state notice are posted to the update loop, so game code never runs
-            // on a pool thread.
+            // on a pool thread. The job's callback is taken now, before a new job can replace it.
+            System.Action<bool> callback = pendingCallback;
             MainThreadDispatcher.RunOnUpdate(() => 
             { 
-                pendingCallback(success);
+                callback(success);
 
                 if (stateChanged != null)
                 {

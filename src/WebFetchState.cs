@@ -8,4 +8,5 @@ internal class WebFetchState
 	public System.IO.Stream ResponseStream;
 	public byte[] Buffer = new byte[1024];
 	public System.Text.StringBuilder TextBuilder = new System.Text.StringBuilder();
+	public System.Text.Decoder TextDecoder = System.Text.Encoding.UTF8.GetDecoder();
 }

@@ -89,7 +89,7 @@ public class AnalyticsTests : EngineTest
 		{
 			"design User Flow:Screen Visit:Menu",
 			"dimension01 KB NRM",
-			"design ",
+			"design Route 2:S1:Finish Section",
 			"design Route 2:S1:Finish Section:Dist = 12.5",
 			"progression Complete Route 2:S1 score 0",
 			"design User Flow:Enter Gameplay:Route 2",

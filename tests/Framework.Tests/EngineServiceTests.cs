@@ -121,6 +121,10 @@ public class EngineServiceTests : EngineTest
 		Assert.Throws<FormatException>(() => store.DecryptInt(store.Encrypt(1.5f)));
 		Assert.Equal("", store.DecryptString(store.Encrypt("")));
 		Assert.NotEqual("x", new EncryptedLocalStore("other").Encrypt("x"));
+
+		File.Delete(Application.persistentDataPath + "/local1test.data");
+		store = new EncryptedLocalStore("test");
+		Assert.Equal("y", store.DecryptString(store.Encrypt("y")));
 	}
 
 	[Fact]

@@ -92,7 +92,7 @@ public class LeaderboardTests : EngineTest
 	{
 		string folder = Application.persistentDataPath + "/local_bestlist/";
 		Directory.CreateDirectory(folder);
-		File.WriteAllLines(folder + "user.csv", new[] { "10,Alice,alice@example.com", "11,Player 11,", "x,Bad," });
+		File.WriteAllLines(folder + "user.csv", new[] { "10,Alice,alice@example.com", "12,Player 12", "11,Player 11,", "x,Bad," });
 		EncryptedPlayerPrefs.DeleteKey("localSocial_playerIndex");
 		try
 		{
@@ -105,6 +105,7 @@ public class LeaderboardTests : EngineTest
 			finally { Console.SetOut(console); log = output.ToString(); }
 			Assert.Contains("Failed to parse user name at line 2", log);
 			Assert.Contains("Failed to parse user name at line 3", log);
+			Assert.Contains("Failed to parse user name at line 4", log);
 			Assert.Equal(("1", "Player 1"), (created.CurrentProfile.UserId, created.CurrentProfile.UserName));
 
 			var loaded = new PlayerProfileService(false);

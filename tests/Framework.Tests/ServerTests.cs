@@ -124,14 +124,19 @@ public class ServerTests : EngineTest, IClassFixture<GameServerFixture>
 		Assert.True(Await(first.Login));
 		var second = new SocialService("game", new PlayerPrefsUserStore("two"));
 		Assert.True(Await(second.Login));
+		var third = new SocialService("game", new PlayerPrefsUserStore("three"));
+		Assert.True(Await(third.Login));
 		var fetcher = new ProfileFetcher(second);
 		int before = server.Actions.Count(a => a == "getUserProfile");
-		FetchedProfile a = null, b = null;
+		FetchedProfile a = null, b = null, c = null;
 		fetcher.FetchUser(first.CurrentProfile.UserId, p => a = p);
 		fetcher.FetchUser(second.CurrentProfile.UserId, p => b = p);
-		RunUntil(() => a != null && b != null);
+		Player.Run(2);
+		fetcher.FetchUser(third.CurrentProfile.UserId, p => c = p);
+		RunUntil(() => a != null && b != null && c != null);
 		Assert.Equal(first.CurrentProfile.UserId, a.UserId);
-		Assert.Equal(before + 1, server.Actions.Count(x => x == "getUserProfile"));
+		Assert.Equal(third.CurrentProfile.UserId, c.UserId);
+		Assert.Equal(before + 2, server.Actions.Count(x => x == "getUserProfile"));
 		Assert.Equal(second.CurrentProfile.UserId, Await<ILocalUser>(cb => fetcher.GetUser(second.CurrentProfile.UserId, cb)).UserId);
 	}
 
@@ -212,7 +217,7 @@ public class ServerTests : EngineTest, IClassFixture<GameServerFixture>
 		Assert.False(string.IsNullOrEmpty(id));
 		GameServer.Server.Report report = server.Reports[reports];
 		Assert.Equal((id, "1", 0), (report.Fields["userID"], report.Fields["category"], report.ScreenshotBytes));
-		Assert.Equal((BuildInfo.Version, "It crashed"), (report.Fields["version"], report.Fields["description"]));
+		Assert.Equal((Application.platform.ToString(), BuildInfo.Version, "It crashed"), (report.Fields["platform"], report.Fields["version"], report.Fields["description"]));
 
 		Assert.True(Await(cb => sender.Submit(FeedbackCategory.Bug, "", "Glitch", "", "", "", true, cb)));
 		Assert.Equal(id, new FeedbackIdentityStore().UserId);
@@ -235,6 +240,23 @@ public class ServerTests : EngineTest, IClassFixture<GameServerFixture>
 		RunUntil(() => !sender.IsBusy);
 		Settle();
 		Assert.Equal(new List<bool> { false }, answers);
+	}
+
+	[Fact]
+	public void PageDownloaderAndFeedbackSenderAnswerEachCallOnItsOwn()
+	{
+		Assembly scripts = typeof(GameLog).Assembly;
+		MethodInfo fetch = scripts.GetType("PageDownloader").GetMethod("FetchPage");
+		MethodInfo send = scripts.GetType("FeedbackSender").GetMethod("SendFeedback");
+		var answers = new List<string>();
+		var fields = new System.Collections.Specialized.NameValueCollection { { "request", "auth" } };
+		for (int i = 0; i < 2; i++)
+		{
+			send.Invoke(null, new object[] { server.Url + "/feedback", new List<byte[]>(), fields, (Action<string>)answers.Add });
+			fetch.Invoke(null, new object[] { server.Url + "/feedback", (Action<string>)answers.Add });
+		}
+		Assert.All(new[] { answers[0], answers[2] }, a => Assert.Contains("\"newUser\"", a));
+		Assert.All(new[] { answers[1], answers[3] }, a => Assert.StartsWith("Connecting to server failed.", a));
 	}
 
 	[Fact]
