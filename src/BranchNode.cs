@@ -110,7 +110,7 @@ public class BranchNode<T> : QuadNode<T>
 	{
 		IsRectMode = boundsMode;
 		RemoveDuplicates = rmDuplicates;
-		Quadrant quadrant = GetQuadrant(node.LBFNJJGAPEJ);
+		Quadrant quadrant = GetQuadrant(node.Bounds);
 
 		// Without duplicate removal, an item that straddles a center line stays in this node's
 		// Items; with it, the item is copied into every child it touches and Items stays empty.
@@ -118,26 +118,26 @@ public class BranchNode<T> : QuadNode<T>
 		{
 			// Equality only matches an item that touches a single quadrant, so any combined flag
 			// falls through to Items.
-			if (quadrant == Quadrant.MJOBJHEMMKF)
+			if (quadrant == Quadrant.TopLeft)
 				NorthWest = NorthWest.Insert(node, IsRectMode, RemoveDuplicates);
-			else if (quadrant == Quadrant.KHDOGMHFHNK)
+			else if (quadrant == Quadrant.TopRight)
 				NorthEast = NorthEast.Insert(node, IsRectMode, RemoveDuplicates);
-			else if (quadrant == Quadrant.OFHCNJFNKIN)
+			else if (quadrant == Quadrant.BottomLeft)
 				SouthWest = SouthWest.Insert(node, IsRectMode, RemoveDuplicates);
-			else if (quadrant == Quadrant.EHFABJEICHE)
+			else if (quadrant == Quadrant.BottomRight)
 				SouthEast = SouthEast.Insert(node, IsRectMode, RemoveDuplicates);
 			else
 				Items.Add(node);
 		}
 		else
 		{
-			if ((quadrant & Quadrant.MJOBJHEMMKF) == Quadrant.MJOBJHEMMKF)
+			if ((quadrant & Quadrant.TopLeft) == Quadrant.TopLeft)
 				NorthWest = NorthWest.Insert(node, IsRectMode, RemoveDuplicates);
-			if ((quadrant & Quadrant.KHDOGMHFHNK) == Quadrant.KHDOGMHFHNK)
+			if ((quadrant & Quadrant.TopRight) == Quadrant.TopRight)
 				NorthEast = NorthEast.Insert(node, IsRectMode, RemoveDuplicates);
-			if ((quadrant & Quadrant.OFHCNJFNKIN) == Quadrant.OFHCNJFNKIN)
+			if ((quadrant & Quadrant.BottomLeft) == Quadrant.BottomLeft)
 				SouthWest = SouthWest.Insert(node, IsRectMode, RemoveDuplicates);
-			if ((quadrant & Quadrant.EHFABJEICHE) == Quadrant.EHFABJEICHE)
+			if ((quadrant & Quadrant.BottomRight) == Quadrant.BottomRight)
 				SouthEast = SouthEast.Insert(node, IsRectMode, RemoveDuplicates);
 		}
 
@@ -156,10 +156,10 @@ public class BranchNode<T> : QuadNode<T>
 			QuadBounds pos;
 			for (int i = 0; i < Items.Count; i++)
 			{
-				pos = Items[i].LBFNJJGAPEJ;
+				pos = Items[i].Bounds;
 				if (area.Contains(pos.XMin, pos.YMin))
 				{
-					results.Add(Items[i].ONPHJJILJEO);
+					results.Add(Items[i].Value);
 				}
 			}
 		}
@@ -168,15 +168,15 @@ public class BranchNode<T> : QuadNode<T>
 			for (int i = 0; i < Items.Count; i++)
 			{
 				QuadEntry<T> node = Items[i];
-				if (node.LBFNJJGAPEJ.Intersects(area))
+				if (node.Bounds.Intersects(area))
 				{
 					if (RemoveDuplicates)
 					{
-						if (results.Contains(Items[i].ONPHJJILJEO))
+						if (results.Contains(Items[i].Value))
 							continue;
 					}
 
-					results.Add(Items[i].ONPHJJILJEO);
+					results.Add(Items[i].Value);
 				}
 			}
 		}
@@ -184,13 +184,13 @@ public class BranchNode<T> : QuadNode<T>
 		// Every child the area overlaps is searched, so an area that spans the center visits up to
 		// four subtrees.
 		Quadrant quadrant = GetQuadrant(area);
-		if ((quadrant & Quadrant.MJOBJHEMMKF) == Quadrant.MJOBJHEMMKF)
+		if ((quadrant & Quadrant.TopLeft) == Quadrant.TopLeft)
 			NorthWest.Query(area, ref results);
-		if ((quadrant & Quadrant.KHDOGMHFHNK) == Quadrant.KHDOGMHFHNK)
+		if ((quadrant & Quadrant.TopRight) == Quadrant.TopRight)
 			NorthEast.Query(area, ref results);
-		if ((quadrant & Quadrant.OFHCNJFNKIN) == Quadrant.OFHCNJFNKIN)
+		if ((quadrant & Quadrant.BottomLeft) == Quadrant.BottomLeft)
 			SouthWest.Query(area, ref results);
-		if ((quadrant & Quadrant.EHFABJEICHE) == Quadrant.EHFABJEICHE)
+		if ((quadrant & Quadrant.BottomRight) == Quadrant.BottomRight)
 			SouthEast.Query(area, ref results);
 	}
 
@@ -206,15 +206,15 @@ public class BranchNode<T> : QuadNode<T>
 		for (int i = 0; i < Items.Count; i++)
 		{
 			node = Items[i];
-			if (node.LBFNJJGAPEJ.Contains(posX, posY))
+			if (node.Bounds.Contains(posX, posY))
 			{
 				if (RemoveDuplicates)
 				{
-					if (results.Contains(Items[i].ONPHJJILJEO))
+					if (results.Contains(Items[i].Value))
 						continue;
 				}
 
-				results.Add(Items[i].ONPHJJILJEO);
+				results.Add(Items[i].Value);
 			}
 		}
 
@@ -222,10 +222,10 @@ public class BranchNode<T> : QuadNode<T>
 		Quadrant quadrant = GetQuadrant(posX, posY);
 
 		// Left?
-		if ((quadrant & Quadrant.ALKPDOKAOOL) == Quadrant.ALKPDOKAOOL)
+		if ((quadrant & Quadrant.Left) == Quadrant.Left)
 		{
 			// Top?
-			if ((quadrant & Quadrant.LMLBKOCBNOH) == Quadrant.LMLBKOCBNOH)
+			if ((quadrant & Quadrant.Top) == Quadrant.Top)
 				NorthWest.Query(posX, posY, ref results);
 			else
 				SouthWest.Query(posX, posY, ref results);
@@ -233,7 +233,7 @@ public class BranchNode<T> : QuadNode<T>
 		else
 		{
 			// Top?
-			if ((quadrant & Quadrant.LMLBKOCBNOH) == Quadrant.LMLBKOCBNOH)
+			if ((quadrant & Quadrant.Top) == Quadrant.Top)
 				NorthEast.Query(posX, posY, ref results);
 			else
 				SouthEast.Query(posX, posY, ref results);

@@ -69,12 +69,12 @@ public class LeafNode<T> : QuadNode<T>
 			QuadBounds pos;
 			for (int i = 0; i < Items.Count; i++)
 			{
-				pos = Items[i].LBFNJJGAPEJ;
+				pos = Items[i].Bounds;
 				// Point entries keep their position in XMin and YMin because their bounds have
 				// zero size.
 				if (area.Contains(pos.XMin, pos.YMin))
 				{
-					results.Add(Items[i].ONPHJJILJEO);
+					results.Add(Items[i].Value);
 				}
 			}
 		}
@@ -82,18 +82,18 @@ public class LeafNode<T> : QuadNode<T>
 		{
 			for (int i = 0; i < Items.Count; i++)
 			{
-				if (area.Intersects(Items[i].LBFNJJGAPEJ))
+				if (area.Intersects(Items[i].Bounds))
 				{
 					if (RemoveDuplicates)
 					{
 						// With RemoveDuplicates one rect can sit in several leaves, so Contains,
 						// which scans the list linearly, filters repeats; this check makes each
 						// query cost grow with the result count.
-						if (results.Contains(Items[i].ONPHJJILJEO))
+						if (results.Contains(Items[i].Value))
 							continue;
 					}
 
-					results.Add(Items[i].ONPHJJILJEO);
+					results.Add(Items[i].Value);
 				}
 			}
 		}
@@ -106,15 +106,15 @@ public class LeafNode<T> : QuadNode<T>
 		{
 			node = Items[i];
 
-			if (node.LBFNJJGAPEJ.Contains(posX, posY))
+			if (node.Bounds.Contains(posX, posY))
 			{
 				if (RemoveDuplicates)
 				{
-					if (results.Contains(Items[i].ONPHJJILJEO))
+					if (results.Contains(Items[i].Value))
 						continue;
 				}
 
-				results.Add(Items[i].ONPHJJILJEO);
+				results.Add(Items[i].Value);
 			}
 		}
 	}

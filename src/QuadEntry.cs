@@ -3,6 +3,6 @@
 /// </summary>
 public struct QuadEntry<T>
 {
-	public T ONPHJJILJEO;
-	public QuadBounds LBFNJJGAPEJ;
+	public T Value;
+	public QuadBounds Bounds;
 }

@@ -120,27 +120,27 @@ public abstract class QuadNode<T>
 		// gets both the right and the left flag.
 		float centerX, centerY;
 		Bounds.GetCenter(out centerX, out centerY);
-		Quadrant quadrant = Quadrant.OHGAPDJAADA;
+		Quadrant quadrant = Quadrant.OutOfBounds;
 
 		// Right?
 		if (area.XMax >= centerX)
 		{
-			quadrant |= Quadrant.CHOFHBJHEGP;
+			quadrant |= Quadrant.Right;
 		}
 		// Left?
 		if (area.XMin < centerX)
 		{
-			quadrant |= Quadrant.ALKPDOKAOOL;
+			quadrant |= Quadrant.Left;
 		}
 		// Top?
 		if (area.YMax >= centerY)
 		{
-			quadrant |= Quadrant.LMLBKOCBNOH;
+			quadrant |= Quadrant.Top;
 		}
 		// Bottom?
 		if (area.YMin < centerY)
 		{
-			quadrant |= Quadrant.CAKPGLEFCBJ;
+			quadrant |= Quadrant.Bottom;
 		}
 
 		return quadrant;
@@ -158,18 +158,18 @@ public abstract class QuadNode<T>
 		// counts as right or top because of the >= test.
 		float centerX, centerY;
 		Bounds.GetCenter(out centerX, out centerY);
-		Quadrant quadrant = Quadrant.OHGAPDJAADA;
+		Quadrant quadrant = Quadrant.OutOfBounds;
 
 		// Left or right?
 		if (posX >= centerX)
-			quadrant |= Quadrant.CHOFHBJHEGP;
+			quadrant |= Quadrant.Right;
 		else
-			quadrant |= Quadrant.ALKPDOKAOOL;
+			quadrant |= Quadrant.Left;
 		// Top or bottom?
 		if (posY >= centerY)
-			quadrant |= Quadrant.LMLBKOCBNOH;
+			quadrant |= Quadrant.Top;
 		else
-			quadrant |= Quadrant.CAKPGLEFCBJ;
+			quadrant |= Quadrant.Bottom;
 
 		return quadrant;
 	}

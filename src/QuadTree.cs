@@ -145,8 +145,8 @@ public class QuadTree<T>
 		}
 
 		QuadEntry<T> node;
-		node.ONPHJJILJEO = value;
-		node.LBFNJJGAPEJ = new QuadBounds(posX, posY);
+		node.Value = value;
+		node.Bounds = new QuadBounds(posX, posY);
 		// Root is reassigned because a leaf that overflows returns a new branch node in its place.
 		Root = Root.Insert(node, rectMode, removeDuplicates);
 	}
@@ -168,8 +168,8 @@ public class QuadTree<T>
 		}
 
 		QuadEntry<T> node;
-		node.ONPHJJILJEO = value;
-		node.LBFNJJGAPEJ = new QuadBounds(bounds);
+		node.Value = value;
+		node.Bounds = new QuadBounds(bounds);
 		Root = Root.Insert(node, rectMode, removeDuplicates);
 	}
 

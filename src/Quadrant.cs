@@ -4,13 +4,13 @@
 [System.Flags]
 public enum Quadrant
 {
-	OHGAPDJAADA = 0,
-	CHOFHBJHEGP = 1,
-	ALKPDOKAOOL = 2,
-	LMLBKOCBNOH = 4,
-	CAKPGLEFCBJ = 8,
-	MJOBJHEMMKF = ALKPDOKAOOL | LMLBKOCBNOH,
-	KHDOGMHFHNK = CHOFHBJHEGP | LMLBKOCBNOH,
-	OFHCNJFNKIN = ALKPDOKAOOL | CAKPGLEFCBJ,
-	EHFABJEICHE = CHOFHBJHEGP | CAKPGLEFCBJ
+	OutOfBounds = 0,
+	Right = 1,
+	Left = 2,
+	Top = 4,
+	Bottom = 8,
+	TopLeft = Left | Top,
+	TopRight = Right | Top,
+	BottomLeft = Left | Bottom,
+	BottomRight = Right | Bottom
 }
