@@ -4,7 +4,7 @@
 public enum CoreEventType
 {
 	OnNewLevelLoaded = 0,
-	IBNGNJNLCJJ,
-	NGHBLMJNEBL,
-	JCOHLKHDJDM
+	OnPauseStarted,
+	OnPauseEnded,
+	OnScreenshotStarted
 }

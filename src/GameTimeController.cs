@@ -129,7 +129,7 @@ public class GameTimeController : MonoBehaviour {
 	IEnumerator PauseTransition(bool paused) {
 		if (!paused) {
 			// ポーズ開始
-			EventBus.Trigger(CoreEventType.IBNGNJNLCJJ);
+			EventBus.Trigger(CoreEventType.OnPauseStarted);
 
 			if (playTimerRunning) {
 				storedPlayTime = Time.time - playStartTime;
@@ -137,7 +137,7 @@ public class GameTimeController : MonoBehaviour {
 		}
 		if (paused) {
 			// ポーズ解除
-			EventBus.Trigger(CoreEventType.NGHBLMJNEBL);
+			EventBus.Trigger(CoreEventType.OnPauseEnded);
 
 			if (playTimerRunning) {
 				playStartTime = Time.time - storedPlayTime;

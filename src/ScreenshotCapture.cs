@@ -27,7 +27,7 @@ public class ScreenshotCapture : MonoBehaviour {
 
 	void Awake()
 	{
-		EventBus.Trigger(CoreEventType.JCOHLKHDJDM);
+		EventBus.Trigger(CoreEventType.OnScreenshotStarted);
 	}
 
 	IEnumerator Start()

@@ -17,8 +17,8 @@ namespace SceneHost
 			// A cube that KeyTweenDemo moves along y while the clock and the event bus report.
 			GameObject cube = new GameObject("Cube", typeof(KeyTweenDemo));
 			cube.transform.position = new Vector3(0f, 1f, 0f);
-			EventBus.AddListener(CoreEventType.IBNGNJNLCJJ, () => Console.WriteLine("  event: pause started"));
-			EventBus.AddListener(CoreEventType.NGHBLMJNEBL, () => Console.WriteLine("  event: pause ended"));
+			EventBus.AddListener(CoreEventType.OnPauseStarted, () => Console.WriteLine("  event: pause started"));
+			EventBus.AddListener(CoreEventType.OnPauseEnded, () => Console.WriteLine("  event: pause ended"));
 			GameTimeController.StartPlayTimer();
 
 			for (int frame = 1; frame <= 150; frame++)

@@ -38,10 +38,10 @@ public class ClockTweenEventTests : EngineTest
 	public void EventBusRefusesTheSeventeenthEventOfAFrame()
 	{
 		Player.Step(0.02f);
-		for (int i = 0; i < 16; i++) { EventBus.Trigger(CoreEventType.JCOHLKHDJDM); }
-		Assert.Throws<StackOverflowException>(() => EventBus.Trigger(CoreEventType.JCOHLKHDJDM));
+		for (int i = 0; i < 16; i++) { EventBus.Trigger(CoreEventType.OnScreenshotStarted); }
+		Assert.Throws<StackOverflowException>(() => EventBus.Trigger(CoreEventType.OnScreenshotStarted));
 		Player.Step(0.02f);
-		EventBus.Trigger(CoreEventType.JCOHLKHDJDM);
+		EventBus.Trigger(CoreEventType.OnScreenshotStarted);
 	}
 
 	[Fact]
@@ -60,8 +60,8 @@ public class ClockTweenEventTests : EngineTest
 	public void GameTimeControllerRunsPausesAndResumesItsClock()
 	{
 		var events = new List<string>();
-		EventBus.AddListener(CoreEventType.IBNGNJNLCJJ, () => events.Add("paused"));
-		EventBus.AddListener(CoreEventType.NGHBLMJNEBL, () => events.Add("resumed"));
+		EventBus.AddListener(CoreEventType.OnPauseStarted, () => events.Add("paused"));
+		EventBus.AddListener(CoreEventType.OnPauseEnded, () => events.Add("resumed"));
 		GameTimeController.StartPlayTimer();
 		Player.Run(10);
 		Assert.Equal(1f, GameTimeController.Scale);

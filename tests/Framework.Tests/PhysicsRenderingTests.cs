@@ -360,7 +360,7 @@ public class PhysicsRenderingTests : EngineTest
 		Camera camera = MainCamera(Vector3.zero);
 		Player.SetScreenSize(64, 32);
 		int flagged = 0;
-		EventBus.AddListener(CoreEventType.JCOHLKHDJDM, () => flagged++);
+		EventBus.AddListener(CoreEventType.OnScreenshotStarted, () => flagged++);
 		Texture2D captured = null;
 		ScreenshotCapture.Capture(t => captured = t, true);
 		Assert.Equal(1, flagged);
