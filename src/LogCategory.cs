@@ -17,5 +17,5 @@ public enum LogCategory
 	Events,
 	Leaderboards,
 	Social,
-	FJFMILNHMIB
+	Screenshot
 }

@@ -19,7 +19,7 @@ public class ScreenshotCapture : MonoBehaviour {
 		ScreenshotCapture component = Camera.main.gameObject.AddComponent<ScreenshotCapture>();
 		component.onCaptured = callback;
 		if (hideOverlay) {
-			GameLog.LogWarning("Taking screenshot: Hide Overlay / GUI Handling missing...", new object[] { LogCategory.FJFMILNHMIB });
+			GameLog.LogWarning("Taking screenshot: Hide Overlay / GUI Handling missing...", new object[] { LogCategory.Screenshot });
 		}
 	}
 
