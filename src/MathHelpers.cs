@@ -11,11 +11,10 @@ public static class MathHelpers
 	/// </summary>
 	public static Vector2 Rotate(Vector2 vector, float degrees)
 	{
-		degrees = (Mathf.PI / 180) * degrees;
-		float sin = Mathf.Sin(degrees);
-		float cos = Mathf.Cos(degrees);
-		Vector2 result = new Vector2( vector.x * cos - vector.y * sin,  vector.x * sin + vector.y * cos );
-		return result;
+		float radians = Mathf.Deg2Rad * degrees;
+		float sin = Mathf.Sin(radians);
+		float cos = Mathf.Cos(radians);
+		return new Vector2( vector.x * cos - vector.y * sin,  vector.x * sin + vector.y * cos );
 	}
 	
 	/// <summary>
@@ -23,11 +22,10 @@ public static class MathHelpers
 	/// </summary>
 	public static Vector2D Rotate(Vector2D vector, float degrees)
 	{
-		degrees = (Mathf.PI / 180) * degrees;
-		float sin = Mathf.Sin(degrees);
-		float cos = Mathf.Cos(degrees);
-		Vector2D result = new Vector2D( vector.x * cos - vector.z * sin,  vector.x * sin + vector.z * cos );
-		return result;
+		float radians = Mathf.Deg2Rad * degrees;
+		float sin = Mathf.Sin(radians);
+		float cos = Mathf.Cos(radians);
+		return new Vector2D( vector.x * cos - vector.z * sin,  vector.x * sin + vector.z * cos );
 	}
 	
 	/// <summary>

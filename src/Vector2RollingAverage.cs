@@ -105,14 +105,14 @@ public class Vector2RollingAverage : RollingAverage<Vector2>
         }
 
         float x = 0;
-        float z = 0;
-        // Components are summed separately, and the local named z holds the Vector2 y component.
+        float y = 0;
+        // Components are summed separately.
         for (int i = 0; i < m_poolSize; i++)
         {
             x += m_buffer[i].x;
-            z += m_buffer[i].y;
+            y += m_buffer[i].y;
         }
-        Total = new Vector2(x, z);
+        Total = new Vector2(x, y);
         // Example: PoolSize 2 with (2,0) and (4,2) gives a Total of (6,2) and an Average of (3,1).
         Average = Total * m_poolSizeInv;
 

@@ -45,26 +45,22 @@ namespace Pelnevia.Framework
 		
 		public static implicit operator Vector2D(Vector2 vector2)
 		{
-			Vector2D result = new Vector2D(vector2);
-			return result;
+			return new Vector2D(vector2);
 		}
 		
 		public static implicit operator Vector2D(Vector3 vector3)
 		{
-			Vector2D result = new Vector2D(vector3);
-			return result;
+			return new Vector2D(vector3);
 		}
 		
 		public static implicit operator Vector2(Vector2D vector)
 		{
-			Vector2 result = new Vector2(vector.x, vector.z);
-			return result;
+			return new Vector2(vector.x, vector.z);
 		}
 		
 		public static implicit operator Vector3(Vector2D vector)
 		{
-			Vector3 result = new Vector3(vector.x, 0 ,vector.z);
-			return result;
+			return new Vector3(vector.x, 0 ,vector.z);
 		}
  	 
 		public static Vector2D operator+(Vector2D lhs, Vector2D rhs)
