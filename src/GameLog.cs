@@ -281,6 +281,6 @@ public static class GameLog
 		}
 
 		// Paths no longer than the root give an empty string rather than a partial path.
-		return path != null && path.Length > projectPathLength ? path.Remove(0, Application.dataPath.Length - "Assets".Length) : string.Empty;
+		return path != null && path.Length > projectPathLength ? path.Remove(0, projectPathLength) : string.Empty;
 	}
 }

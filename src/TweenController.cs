@@ -38,8 +38,8 @@ public class TweenController : MonoBehaviour
 		{
 			if (instance == null)
 			{
-				GameObject goman = new GameObject("TweenController");
-				instance = goman.AddComponent<TweenController>();
+				GameObject controllerObject = new GameObject("TweenController");
+				instance = controllerObject.AddComponent<TweenController>();
 			}
 			
 			return instance;
