@@ -29,11 +29,11 @@ public class AudioSource2DGroup
 	float firstVolume;
 	float secondVolume;
 
-	int firstIndex;
-	int secondIndex;
+	int firstClipId;
+	int secondClipId;
 
-	int nextFirstIndex;
-	int nextSecondIndex;
+	int nextFirstClipId;
+	int nextSecondClipId;
 
 	float m_baseVolume = 1f;
 	float m_volume = 1f;
@@ -101,11 +101,11 @@ public class AudioSource2DGroup
 
 		firstAudioClip = null;
 		secondAudioClip = null;
-		firstIndex = 0;
-		secondIndex = 0;
-		nextFirstIndex = 0;
-		nextSecondIndex = 0;
-		// Clip indices are reset to 0, meaning no clip, so the first refresh assigns and starts
+		firstClipId = 0;
+		secondClipId = 0;
+		nextFirstClipId = 0;
+		nextSecondClipId = 0;
+		// Clip ids are reset to 0, meaning no clip, so the first refresh assigns and starts
 		// both sources.
 		m_first.volume = 1f;
 		m_second.volume = 1f;
@@ -151,68 +151,68 @@ public class AudioSource2DGroup
 		// Must run after SetClipGroup, since m_currentClipGroup is used unguarded here.
 		m_currentClipGroup.SelectClipPair( m_currentIntensity, out firstAudioClip, out secondAudioClip, out firstIntensity, out secondIntensity, out firstClipVolume, out secondClipVolume );
 
-		nextFirstIndex = TryGetID( firstAudioClip );
-		nextSecondIndex = TryGetID( secondAudioClip );
+		nextFirstClipId = TryGetID( firstAudioClip );
+		nextSecondClipId = TryGetID( secondAudioClip );
 
 		// If a clip now needed in the other slot is already playing, the sources are swapped so it
 		// keeps playing without a restart.
-		if ( ( nextFirstIndex == secondIndex && nextFirstIndex != 0 ) ||
-			 ( nextSecondIndex == firstIndex && nextSecondIndex != 0 ) )
+		if ( ( nextFirstClipId == secondClipId && nextFirstClipId != 0 ) ||
+			 ( nextSecondClipId == firstClipId && nextSecondClipId != 0 ) )
 		{
 			// We swap them, so that first audio source always is the source that has the lowest intensity
-			int swap1 = firstIndex;
-			float swap3 = firstVolume;
-			AudioSource swap5 = m_first;
+			int swapClipId = firstClipId;
+			float swapVolume = firstVolume;
+			AudioSource swapSource = m_first;
 
-			firstIndex = secondIndex;
+			firstClipId = secondClipId;
 			firstVolume = secondVolume;
 			m_first = m_second;
 
-			secondIndex = swap1;
-			secondVolume = swap3;
-			m_second = swap5;
+			secondClipId = swapClipId;
+			secondVolume = swapVolume;
+			m_second = swapSource;
 		}
 
 		// Instance IDs identify clips, with 0 meaning none; a source restarts only when its clip
 		// actually changes.
-		if ( nextFirstIndex != firstIndex )
+		if ( nextFirstClipId != firstClipId )
 		{
-			if ( nextFirstIndex != 0 )
+			if ( nextFirstClipId != 0 )
 			{
 				m_first.clip = firstAudioClip;
-				firstIndex = nextFirstIndex;
+				firstClipId = nextFirstClipId;
 				firstVolume = firstClipVolume;
 				m_first.Play();
 			}
 			else
 			{
 				m_first.Stop();
-				firstIndex = 0;
+				firstClipId = 0;
 			}
 		}
 
-		if ( nextSecondIndex != secondIndex )
+		if ( nextSecondClipId != secondClipId )
 		{
-			if ( nextSecondIndex != 0 )
+			if ( nextSecondClipId != 0 )
 			{
 				m_second.clip = secondAudioClip;
-				secondIndex = nextSecondIndex;
+				secondClipId = nextSecondClipId;
 				secondVolume = secondClipVolume;
 				m_second.Play();
 			}
 			else
 			{
 				m_second.Stop();
-				secondIndex = 0;
+				secondClipId = 0;
 			}
 		}
 
-		if ( firstIndex == 0 )
+		if ( firstClipId == 0 )
 		{
 			m_first.volume = 0f;
 			m_second.volume = m_volume * m_baseVolume * secondVolume;
 		}
-		else if ( secondIndex == 0 )
+		else if ( secondClipId == 0 )
 		{
 			m_first.volume = m_volume * m_baseVolume * firstVolume;
 			m_second.volume = 0f;
