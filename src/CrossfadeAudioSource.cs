@@ -133,15 +133,15 @@ public class CrossfadeAudioSource : MonoBehaviour
 
 		// crossfadeTime must be positive; zero gives an infinite step, so the fade ends on the
 		// first frame.
-		float vs = 1f / crossfadeTime;
-		float vAlpha = 0f;
-		while ( vAlpha < 1f )
+		float fadeSpeed = 1f / crossfadeTime;
+		float fadeAlpha = 0f;
+		while ( fadeAlpha < 1f )
 		{
 			// Yields first, so volumes change from the next frame on.
 			yield return null;
-			vAlpha += GameTimeController.DeltaTime * vs;
-			m_second.volume = (1f - vAlpha) * m_volume;
-			m_first.volume = vAlpha * m_volume;
+			fadeAlpha += GameTimeController.DeltaTime * fadeSpeed;
+			m_second.volume = (1f - fadeAlpha) * m_volume;
+			m_first.volume = fadeAlpha * m_volume;
 		}
 
 		// Snaps to the exact target, since the last step can overshoot alpha 1.
