@@ -40,8 +40,7 @@ public class AmbientOcclusion {
 		int elevationSteps = fastMode? 2:9;
 		int maxElevation = 89;
 		float azimuthStep = 360f/(fastMode?3f:azimuthSteps);
-		float elevationStep = (float)maxElevation/(fastMode?2f:elevationSteps);
-		Color result = Color.magenta;
+		float elevationStep = maxElevation/(fastMode?2f:elevationSteps);
 		Vector3 total = Vector3.zero;
 		Vector3 skyColor = Vector3.zero;
 		Vector3 weight = Vector3.zero;
@@ -54,7 +53,7 @@ public class AmbientOcclusion {
 		// Elevation is measured from straight up; with 9 steps of about 9.9 degrees, 10 rings run
 		// from 0 to 89.
 		while(elevation <= maxElevation){
-			elevationRad = 0.0174532924f*elevation;
+			elevationRad = Mathf.Deg2Rad*elevation;
 			ringRadius = Mathf.Sin(elevationRad);
 			direction.y = Mathf.Cos(elevationRad);
 			if(fastMode){
@@ -73,7 +72,7 @@ public class AmbientOcclusion {
 			// A random azimuth jitter up to a quarter step, so repeated calls can differ slightly.
 			azimuthOffset = UnityEngine.Random.Range(0f, azimuthStep*.25f);
 			for(float azimuth = 0; azimuth < (elevation>0?360:1); azimuth+=azimuthStep){
-				azimuthRad = 0.017453292f*(azimuth+azimuthOffset);
+				azimuthRad = Mathf.Deg2Rad*(azimuth+azimuthOffset);
 				direction.x = Mathf.Sin(azimuthRad)*ringRadius;
 				direction.z = Mathf.Cos(azimuthRad)*ringRadius;
 				// Rays start two units behind the point along the direction, so geometry just
@@ -96,8 +95,7 @@ public class AmbientOcclusion {
 		total.x = (1-m_ambientOcclusionMax)+m_ambientOcclusionMax*Mathf.Pow(total.x, m_ambientOcclusionPower);
 		total.y = (1-m_ambientOcclusionMax)+m_ambientOcclusionMax*Mathf.Pow(total.y, m_ambientOcclusionPower);
 		total.z = (1-m_ambientOcclusionMax)+m_ambientOcclusionMax*Mathf.Pow(total.z, m_ambientOcclusionPower);
-		result = new Color(total.x, total.y, total.z, 1f);
-		return result;
+		return new Color(total.x, total.y, total.z, 1f);
 	}
 	
 	/// <summary>

@@ -144,7 +144,7 @@ public class RippleParticles : MonoBehaviour
         for (int i = 0; i < particleAmount; ++i)
         {
             // Compute the angle to emit this particle in
-            angle = ((float)i / (float)particleAmount) * 2 * 3.1415927f + angleOffset;
+            angle = ((float)i / particleAmount) * 2 * Mathf.PI + angleOffset;
 
             // Calculate circle emission vector and apply a speed variance
             velocity = new Vector2(Mathf.Sin(angle), Mathf.Cos(angle))

@@ -216,7 +216,7 @@ public class ScreenGrabBlur : MonoBehaviour
 		// The screen buffer leaves "offsets" set to its last vertical step. Zeroing it here keeps
 		// the depth copy from inheriting that value.
 		commands.SetGlobalVector( "offsets", new Vector4( 0, 0, 0, 0 ) );
-		commands.Blit( BuiltinRenderTextureType.ResolvedDepth, m_depthCopyID, m_blurMaterial, 1 );
+		commands.Blit( BuiltinRenderTextureType.ResolvedDepth, m_depthCopyID, m_blurMaterial, depthBlurPass );
 				
 		// get two smaller RTs
 		commands.GetTemporaryRT( m_temp3ID, -2, -2, 0, FilterMode.Bilinear, RenderTextureFormat.RFloat );

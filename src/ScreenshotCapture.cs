@@ -35,7 +35,7 @@ public class ScreenshotCapture : MonoBehaviour {
 		// Pixels can only be read back once the frame has finished rendering.
 		yield return new WaitForEndOfFrame();
 		texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
-		texture.ReadPixels(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), 0, 0);
+		texture.ReadPixels(new Rect(0f, 0f, Screen.width, Screen.height), 0, 0);
 		texture.Apply(false, false);
 		// The texture goes to the callback, which owns it from then on; a null callback throws.
 		onCaptured(texture);

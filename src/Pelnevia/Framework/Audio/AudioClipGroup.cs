@@ -197,7 +197,7 @@ namespace Pelnevia.Framework.Audio
 
 							for ( int j = 0; j < m_audioClipUsage.Length; j++ )
 							{
-								m_audioClipUsage[j] = Mathf.RoundToInt( (float)m_audioClipUsage[j] * 0.45f );
+								m_audioClipUsage[j] = Mathf.RoundToInt( m_audioClipUsage[j] * 0.45f );
 								m_usages += m_audioClipUsage[j];
 							}
 						}
