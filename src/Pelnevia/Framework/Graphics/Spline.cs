@@ -101,7 +101,6 @@ namespace Pelnevia.Framework.Graphics{
 			
 			Vector3 value = r0 * opct + r1 * pct;	// get the final point along the pct-length
 
-			Vector3 position = value;
 			// The halves keep the old curve: the new point's tangent reaches back to r0, and the
 			// neighbours' tangents shrink to q0 and q2. At pct 0.5 both halves match exactly.
 			Vector3 tangent = value - r0;
@@ -109,7 +108,7 @@ namespace Pelnevia.Framework.Graphics{
 			m_splinePoints[index+1].localTangent = p3 - q2;
 
 			// Inserted in local space so the result does not depend on the current transform.
-			InsertPoint(index+1, position, tangent, Space.Self);
+			InsertPoint(index+1, value, tangent, Space.Self);
 		}
 		public void InsertPoint(int index, Vector3 position, Vector3 tangent, Space space){
 			SplinePoint spoint = new SplinePoint(m_transform);
@@ -129,8 +128,7 @@ namespace Pelnevia.Framework.Graphics{
 			}
 		}
 		public Vector3 EvaluatePosition(int indexA, int indexB, float pct, Space space){
-			Vector3 pos = getUnitPointBetween(indexA, indexB, pct, space);
-			return pos;
+			return getUnitPointBetween(indexA, indexB, pct, space);
 		}
 		public Vector3 EvaluateTangent(int indexA, int indexB, float pct, Space space){
 			// Central difference over pct plus or minus 0.0001, clamped, so the ends still give a
@@ -139,8 +137,7 @@ namespace Pelnevia.Framework.Graphics{
 			Vector3 start =  getUnitPointBetween(indexA, indexB, Mathf.Clamp01(pct-f), space);
 			Vector3 end = getUnitPointBetween(indexA, indexB, Mathf.Clamp01(pct+f), space);
 			// Returns a unit direction; if start and end coincide the result is zero.
-			Vector3 dir = (end-start).normalized;
-			return dir;
+			return (end-start).normalized;
 		}
 		/// <summary>
 		/// Maps a whole-spline pct to a segment and local pct; with 5 points, pct 0.6 gives fullPct
@@ -170,7 +167,7 @@ namespace Pelnevia.Framework.Graphics{
 				case SplineInterpolation.Linear:
 					return getLinearPointBetween(indexA, indexB, pct, space);
 				case SplineInterpolation.Bezier:
-					return getCatmullRomPointBetween(indexA, indexB, pct, space);
+					return getBezierPointBetween(indexA, indexB, pct, space);
 			}
 			// Only reached for an enum value outside the two listed.
 			return Vector3.zero;
@@ -187,10 +184,9 @@ namespace Pelnevia.Framework.Graphics{
 			return Vector3.Lerp(a, b, pct);
 		}
 		/// <summary>
-		/// Despite the name, the control points come from each point's tangent, giving a cubic
-		/// Bezier.
+		/// The control points come from each point's tangent, giving a cubic Bezier.
 		/// </summary>
-		private Vector3 getCatmullRomPointBetween(int indexA, int indexB, float pct, Space space){
+		private Vector3 getBezierPointBetween(int indexA, int indexB, float pct, Space space){
 			Vector3 c0, c1, c2, c3;
 			if(space == Space.World){
 				c0 = m_splinePoints[indexA].position;	// This is the starting point
@@ -203,20 +199,19 @@ namespace Pelnevia.Framework.Graphics{
 				c1 = c0 + m_splinePoints[indexA].localTangent;
 				c2 = c3 - m_splinePoints[indexB].localTangent;
 			}
-			return getCatmullRomPointBetween(c0, c1, c2, c3, pct);
+			return getBezierPointBetween(c0, c1, c2, c3, pct);
 		}
 		/// <summary>
 		/// Cubic Bernstein weights (1-t)^3, 3t(1-t)^2, 3t^2(1-t), t^3, which sum to 1.
 		/// </summary>
-		private Vector3 getCatmullRomPointBetween(Vector3 p0, Vector3 tp0, Vector3 tp1, Vector3 p1, float pct){
+		private Vector3 getBezierPointBetween(Vector3 p0, Vector3 tp0, Vector3 tp1, Vector3 p1, float pct){
 			// this is the way to interpolate between two Vectors.
-			Vector3 lineup;
-			lineup = new Vector3();
+			Vector3 point = new Vector3();
 			float partpct = 1.0F - pct;
-			lineup.x =  partpct * partpct * partpct * p0.x+ 3 * pct * partpct * partpct * tp0.x+ 3 * pct * pct * partpct * tp1.x+ pct * pct * pct * p1.x;
-			lineup.y =  partpct * partpct * partpct * p0.y+ 3 * pct * partpct * partpct * tp0.y+ 3 * pct * pct * partpct * tp1.y+ pct * pct * pct * p1.y;
-			lineup.z =  partpct * partpct * partpct * p0.z+ 3 * pct * partpct * partpct * tp0.z+ 3 * pct * pct * partpct * tp1.z+ pct * pct * pct * p1.z;
-			return lineup;
+			point.x =  partpct * partpct * partpct * p0.x+ 3 * pct * partpct * partpct * tp0.x+ 3 * pct * pct * partpct * tp1.x+ pct * pct * pct * p1.x;
+			point.y =  partpct * partpct * partpct * p0.y+ 3 * pct * partpct * partpct * tp0.y+ 3 * pct * pct * partpct * tp1.y+ pct * pct * pct * p1.y;
+			point.z =  partpct * partpct * partpct * p0.z+ 3 * pct * partpct * partpct * tp0.z+ 3 * pct * pct * partpct * tp1.z+ pct * pct * pct * p1.z;
+			return point;
 		}
 
 		public Vector3[] SampleSegment(int index, int curveResolution, float resolution, Space space){
@@ -224,7 +219,7 @@ namespace Pelnevia.Framework.Graphics{
 				case SplineInterpolation.Linear:
 					return getLinearPoints(index, curveResolution, resolution, space);
 				case SplineInterpolation.Bezier:
-					return getCatmullRomPoints(index, curveResolution, resolution, space);
+					return getBezierPoints(index, curveResolution, resolution, space);
 			}
 			return null;
 		}
@@ -248,7 +243,7 @@ namespace Pelnevia.Framework.Graphics{
 			}
 			return pts;
 		}
-		private Vector3[] getCatmullRomPoints(int index, int curveResolution, float resolution, Space space){
+		private Vector3[] getBezierPoints(int index, int curveResolution, float resolution, Space space){
 			int a = index;
 			int b = index+1;
 			int total = Mathf.Max(CalculateResolution(curveResolution, a, b), space == Space.World?
@@ -281,20 +276,19 @@ namespace Pelnevia.Framework.Graphics{
 			float z3 = pointB.localPosition.z - pointB.localTangent.z;
 			float z4 = pointB.localPosition.z;
 
-			float localDistance = x4-x1;
-			float multiplier = z4 - z1;
+			float chordX = x4-x1;
+			float chordZ = z4 - z1;
 
 			// Each term is a control point's cross product with the chord, that is its distance
 			// from the chord times the chord length.
-			float upperA = Mathf.Abs((x2 - x4) * multiplier - (z2 - z4) * localDistance);
-			float upperB = Mathf.Abs((x3 - x4) * multiplier - (z3 - z4) * localDistance);
+			float upperA = Mathf.Abs((x2 - x4) * chordZ - (z2 - z4) * chordX);
+			float upperB = Mathf.Abs((x3 - x4) * chordZ - (z3 - z4) * chordX);
 
 			float d1 = (upperA + upperB)*(upperA + upperB);
 			// A chord of zero length in x and z divides by zero here.
-			d1 /= (localDistance*localDistance + multiplier*multiplier);
+			d1 /= (chordX*chordX + chordZ*chordZ);
 			// Result is always clamped to 2..15 whatever r is.
-			int val = Mathf.Clamp(Mathf.RoundToInt(d1 * r), 2, 15);
-			return val;
+			return Mathf.Clamp(Mathf.RoundToInt(d1 * r), 2, 15);
 		}
 		
 		public override int GetHashCode ()
