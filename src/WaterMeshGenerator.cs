@@ -88,11 +88,11 @@ public class WaterMeshGenerator : MonoBehaviour
 		
 		
 		// first we need to know how many rows and columns we're gonna need
-		int rowCount    = Mathf.CeilToInt( m_meshDensity * m_waterArea.width              ) + 1;
-		// rowCount is the number of vertices along x (width) and columnCount the number along z
-		// (height). For example, density 1 and width 10 give 11. The staggered layout packs rows
-		// closer together, so it needs more of them.
-		int columnCount = Mathf.CeilToInt( m_meshDensity * m_waterArea.height * ( isGrid  ? 1.0f : 1.1547005f ) ) + 1;
+		int columnCount = Mathf.CeilToInt( m_meshDensity * m_waterArea.width              ) + 1;
+		// Columns run along x (width) and rows along z (height). For example, density 1 and width
+		// 10 give 11 columns. The staggered layout packs rows closer together, so it needs more of
+		// them.
+		int rowCount    = Mathf.CeilToInt( m_meshDensity * m_waterArea.height * ( isGrid  ? 1.0f : 1.1547005f ) ) + 1;
 		
 		
 		// distance between columns
@@ -112,13 +112,13 @@ public class WaterMeshGenerator : MonoBehaviour
 
 
 
-		for ( int row = 0; row < columnCount; row++ )
+		for ( int row = 0; row < rowCount; row++ )
 		{
-			for( int column = 0; column < rowCount; column++ )
+			for( int column = 0; column < columnCount; column++ )
 			{
 				
 				// we want the vertices to span the whole range
-				vertices.Add( new Vector3( ( ( float )column * columnInterval ) + ( isOddRow ? columnOffset : 0.0f ) + m_waterArea.xMin, 0.0f , ( ( float )row * rowInterval ) + m_waterArea.yMin ) );
+				vertices.Add( new Vector3( ( column * columnInterval ) + ( isOddRow ? columnOffset : 0.0f ) + m_waterArea.xMin, 0.0f , ( row * rowInterval ) + m_waterArea.yMin ) );
 				
 				
 				// straight normals
@@ -127,10 +127,10 @@ public class WaterMeshGenerator : MonoBehaviour
 				
 				if ( m_spannedUV )
 				{
-					// Spanned UVs divide by count-1, so the last vertex reaches 1: with rowCount 11
+					// Spanned UVs divide by count-1, so the last vertex reaches 1: with columnCount 11
 					// the last u is 10/10. Otherwise the UVs are the local XZ position, so the
 					// texture repeats every unit.
-					uvs.Add( new Vector2( ( column + ( isOddRow ? uvColumnOffset : 0.0f ) ) / ( rowCount - 1 ), ( float )row / ( float )( columnCount - 1 ) ) );
+					uvs.Add( new Vector2( ( column + ( isOddRow ? uvColumnOffset : 0.0f ) ) / ( columnCount - 1 ), ( float )row / ( rowCount - 1 ) ) );
 				} else {
 					int lastIndex = vertices.Count - 1;
 					uvs.Add( new Vector2( vertices[ lastIndex ].x, vertices[ lastIndex ].z ) );
@@ -140,9 +140,9 @@ public class WaterMeshGenerator : MonoBehaviour
 
 
 				// The second UV channel is always spanned, whatever m_spannedUV is set to.
-				uvs2.Add( new Vector2( ( column + ( isOddRow ? uvColumnOffset : 0.0f ) ) / ( rowCount - 1 ), ( float )row / ( float )( columnCount - 1 ) ) );
+				uvs2.Add( new Vector2( ( column + ( isOddRow ? uvColumnOffset : 0.0f ) ) / ( columnCount - 1 ), ( float )row / ( rowCount - 1 ) ) );
 				
-				// current-rowCount is the vertex directly below in the previous row. Each vertex
+				// current-columnCount is the vertex directly below in the previous row. Each vertex
 				// after the first row and column closes one quad made of two triangles.
 				if ( row > 0 && column > 0 )
 				{
@@ -153,20 +153,20 @@ public class WaterMeshGenerator : MonoBehaviour
 					if ( m_meshLayout == WaterMeshLayout.Grid || isOddRow )
 					{
 						triangles.Add( current - 1              );
-						triangles.Add( current - rowCount       );
-						triangles.Add( current - rowCount  - 1  );
+						triangles.Add( current - columnCount       );
+						triangles.Add( current - columnCount  - 1  );
 						
-						triangles.Add( current - rowCount       );
+						triangles.Add( current - columnCount       );
 						triangles.Add( current - 1              );
 						triangles.Add( current                  );
 					} else {
 						triangles.Add( current - 1              );
 						triangles.Add( current                  );
-						triangles.Add( current - rowCount  - 1  );
+						triangles.Add( current - columnCount  - 1  );
 						
 						
-						triangles.Add( current - rowCount       );
-						triangles.Add( current - rowCount  - 1  );
+						triangles.Add( current - columnCount       );
+						triangles.Add( current - columnCount  - 1  );
 						triangles.Add( current                  );
 					}
 				}
@@ -181,7 +181,7 @@ public class WaterMeshGenerator : MonoBehaviour
 
 
 		// A 16-bit index buffer reaches only 65535 vertices, so larger meshes take 32-bit indices.
-		m_mesh.indexFormat = vertices.Count > 65535 ? UnityEngine.Rendering.IndexFormat.UInt32 : UnityEngine.Rendering.IndexFormat.UInt16;
+		m_mesh.indexFormat = vertices.Count > ushort.MaxValue ? UnityEngine.Rendering.IndexFormat.UInt32 : UnityEngine.Rendering.IndexFormat.UInt16;
 		m_mesh.SetVertices( vertices );
 		m_mesh.SetUVs( 0, uvs );
 		m_mesh.SetUVs( 1, uvs2 );
