@@ -47,7 +47,7 @@ public class Leaderboard : CachedScoreUploader, ILeaderboard
         }
     }
 
-    protected override void RequestScore(LeaderboardScope options, System.Action<long> callback, long? player)
+    protected override void RequestScore(LeaderboardScope options, System.Action<long> callback, long? score)
     {
         // Early out if we're not logged in
         if (!EntryFactory.IsAuthenticated)
@@ -58,7 +58,7 @@ public class Leaderboard : CachedScoreUploader, ILeaderboard
         }
         else
         {
-            SocialApiClient.GetLeaderboardRank(BoardName, options, callback, player);
+            SocialApiClient.GetLeaderboardRank(BoardName, options, callback, score);
         }
     }
 

@@ -52,7 +52,7 @@ public class MockPlatform : ISocialPlatform
     callback.Invoke(true);
   }
 
-  public LeaderboardEntry CreateScoreEntry(long value, int index)
+  public LeaderboardEntry CreateScoreEntry(long score, int tier)
   {
     return emptyScore;
   }

@@ -144,8 +144,8 @@ public class PlayerProfileService : ISocialPlatform {
 		return new UnsupportedLeaderboard(boardName, cacheStorage, LeaderboardScope.Global, this);
 	}
 
-	public LeaderboardEntry CreateScoreEntry(long score, int rank) {
-		// The rank argument is ignored; the entry is always recorded under the current profile's
+	public LeaderboardEntry CreateScoreEntry(long score, int tier) {
+		// The tier argument is ignored; the entry is always recorded under the current profile's
 		// id with the local time.
 		return new RemoteScore(-1, score, CurrentProfile.UserId, System.DateTime.Now);
 	}

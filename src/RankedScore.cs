@@ -5,12 +5,12 @@ class RankedScore : LeaderboardEntryBase
     /// <summary>
     /// Takes the rank, the score, the player's id, the tier and the date.
     /// </summary>
-    public RankedScore(long Rank, long Score, string PersonName, int Points, DateTime Date)
+    public RankedScore(long rank, long score, string userId, int tier, DateTime date)
     {
-        DisplayName = PersonName;
-        Timestamp = Date;
-        this.Rank = Rank;
-        this.Score = Score;
-        Tier = Points;
+        DisplayName = userId;
+        Timestamp = date;
+        Rank = rank;
+        Score = score;
+        Tier = tier;
     }
 }

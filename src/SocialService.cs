@@ -284,10 +284,10 @@ public class SocialService : ISocialPlatform
         return board;
     }
 
-    public LeaderboardEntry CreateScoreEntry(long UserLink, int Score)
+    public LeaderboardEntry CreateScoreEntry(long score, int tier)
     {
-        // Rank -1 marks an unranked entry; the user link lands in Score and the player id in the
-        // name slot, per RankedScore's field mapping.
-        return new RankedScore(-1, UserLink, _activePlayer.UserId, Score, DateTime.Now);
+        // Rank -1 marks an unranked entry; the player id goes in the name slot, per RankedScore's
+        // field mapping.
+        return new RankedScore(-1, score, _activePlayer.UserId, tier, DateTime.Now);
     }
 }
