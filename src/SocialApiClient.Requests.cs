@@ -7,7 +7,7 @@ public partial class SocialApiClient
 {
 	/// <summary>
 	/// Posts the form to the leaderboard service, sending the session cookie. On a network or HTTP
-	/// error the request stays not Done, which notify treats as a failure.
+	/// error the request stays not Done, which TryReadResponse treats as a failure.
 	/// </summary>
 	private IEnumerator SendRequest(WWWForm form, PendingRequest pending, bool storeCookie)
 	{

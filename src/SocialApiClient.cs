@@ -245,7 +245,7 @@ public partial class SocialApiClient : MonoBehaviour
 	/// the response must echo the expected action. Any failure gives a default JSON_DATA and false,
 	/// so callers must not read JsonResult unless this returns true.
 	/// </summary>
-	private bool notify(PendingRequest request, string type, bool isdataRequired, out JSON_DATA JsonResult)
+	private bool TryReadResponse(PendingRequest request, string type, bool isdataRequired, out JSON_DATA JsonResult)
 	{
 		// A request that is not Done is treated as a failure without logging anything.
 		if (request.Done)
@@ -293,7 +293,7 @@ public partial class SocialApiClient : MonoBehaviour
         JSON_DATA Response;
         // Unlike the other calls, the callback is skipped entirely on failure, so callers waiting
         // on it get no signal that the request failed.
-        if (notify(Pending, REQUEST_VALUE_REQUEST_USERID, true, out Response))
+        if (TryReadResponse(Pending, REQUEST_VALUE_REQUEST_USERID, true, out Response))
         {
             GameLog.Log(LogCategory.Social, "New userID received: {0}", Response.data);
             Callback(Response.data);
@@ -314,7 +314,7 @@ public partial class SocialApiClient : MonoBehaviour
         PendingRequest Pending = new PendingRequest(Form);
         yield return StartCoroutine(SendRequest(Form, Pending, true));
         JSON_DATA Response;
-        if (notify(Pending, REQUEST_VALUE_AUTHENTICATE, true, out Response))
+        if (TryReadResponse(Pending, REQUEST_VALUE_AUTHENTICATE, true, out Response))
         {
             GameLog.Log(LogCategory.Social, "Authentication: {0}", Response.data);
             // The comparison ignores case. Every path that does not return true falls through, so
@@ -332,7 +332,7 @@ public partial class SocialApiClient : MonoBehaviour
     {
         // Unsupported filters return null without contacting the server, which is the same value a
         // failed request returns.
-        if (!onWhat(Filter))
+        if (!IsSupportedFilter(Filter))
         {
             Callback(null);
             yield break;
@@ -347,10 +347,10 @@ public partial class SocialApiClient : MonoBehaviour
         PendingRequest Pending = new PendingRequest(Form);
         yield return StartCoroutine(SendRequest(Form, Pending, false));
         JSON_DATA Response;
-        if (notify(Pending, REQUEST_VALUE_GET_LEADERBOARD, true, out Response))
+        if (TryReadResponse(Pending, REQUEST_VALUE_GET_LEADERBOARD, true, out Response))
         {
             JSON_SCORE[] scoreData = Response.scoreData;
-            List<LeaderboardEntry> LOS = new List<LeaderboardEntry>(scoreData.Length);
+            List<LeaderboardEntry> scores = new List<LeaderboardEntry>(scoreData.Length);
             for (int i = 0; i < scoreData.Length; i++)
             {
                 long score = 0;
@@ -384,9 +384,9 @@ public partial class SocialApiClient : MonoBehaviour
                 int.TryParse(scoreData[i].vehicleID, out vehicleID);
                 // Exactly one entry is added per score row, so the list length always equals
                 // scoreData.Length.
-                LOS.Add(new RankedScore(rank, score, scoreData[i].userID, vehicleID, date));
+                scores.Add(new RankedScore(rank, score, scoreData[i].userID, vehicleID, date));
             }
-            Callback(LOS);
+            Callback(scores);
         }
         else
         {
@@ -398,7 +398,7 @@ public partial class SocialApiClient : MonoBehaviour
     {
         // -1 marks an unsupported filter. A failed request reports 0 instead, so callers can tell
         // these two cases apart.
-        if (!onWhat(Filter))
+        if (!IsSupportedFilter(Filter))
         {
             Callback(-1);
             yield break;
@@ -412,7 +412,7 @@ public partial class SocialApiClient : MonoBehaviour
         PendingRequest Pending = new PendingRequest(Form);
         yield return StartCoroutine(SendRequest(Form, Pending, false));
         JSON_DATA Response;
-        if (notify(Pending, REQUEST_VALUE_GET_LEADERBOARDCOUNT, true, out Response))
+        if (TryReadResponse(Pending, REQUEST_VALUE_GET_LEADERBOARDCOUNT, true, out Response))
         {
             long count = 0;
             // An unparsable count also yields 0, which is indistinguishable from an empty
@@ -430,7 +430,7 @@ public partial class SocialApiClient : MonoBehaviour
 	{
         // Both an unsupported filter and a failed request report -1. A successful reply that does
         // not parse yields 0.
-        if (!onWhat(Filter))
+        if (!IsSupportedFilter(Filter))
         {
             Callback(-1);
             yield break;
@@ -451,7 +451,7 @@ public partial class SocialApiClient : MonoBehaviour
         PendingRequest Pending = new PendingRequest(Form);
         yield return StartCoroutine(SendRequest(Form, Pending, false));
         JSON_DATA Response;
-        if (notify(Pending, REQUEST_VALUE_GET_LEADERBOARDRANK, true, out Response))
+        if (TryReadResponse(Pending, REQUEST_VALUE_GET_LEADERBOARDRANK, true, out Response))
         {
             long rank = 0;
             long.TryParse(Response.data, out rank);
@@ -480,7 +480,7 @@ public partial class SocialApiClient : MonoBehaviour
 		PendingRequest Pending = new PendingRequest(Form);
 		yield return StartCoroutine(SendRequest(Form, Pending, false));
 		JSON_DATA Response;
-		if (notify(Pending, REQUEST_VALUE_SET_LEADERBOARD, true, out Response))
+		if (TryReadResponse(Pending, REQUEST_VALUE_SET_LEADERBOARD, true, out Response))
 		{
 			// Only a data value of exactly "0" counts as success. Any other text, including an
 			// error message, reports false.
@@ -532,41 +532,41 @@ public partial class SocialApiClient : MonoBehaviour
 		PendingRequest Pending = new PendingRequest(Form);
 		yield return StartCoroutine(SendRequest(Form, Pending, false));
 		JSON_DATA Response;
-		if (notify(Pending, REQUEST_VALUE_GET_USERPROFILE, true, out Response))
+		if (TryReadResponse(Pending, REQUEST_VALUE_GET_USERPROFILE, true, out Response))
 		{
-			UserProfile[] UPRs = new UserProfile[Response.userProfiles.Length];
-			for (int i = 0; i < UPRs.Length; i++)
+			UserProfile[] profiles = new UserProfile[Response.userProfiles.Length];
+			for (int i = 0; i < profiles.Length; i++)
 			{
-				JSON_USERPROFILE JU = Response.userProfiles[i];
+				JSON_USERPROFILE profileData = Response.userProfiles[i];
 
 				// A missing or non-numeric state or lbicon reads as 0 (None).
-				int.TryParse(JU.state, out int state);
-				int.TryParse(JU.lbicon, out int lbicon);
-				UPRs[i] = new UserProfile(JU.id, JU.name, JU.imageURI,
+				int.TryParse(profileData.state, out int state);
+				int.TryParse(profileData.lbicon, out int lbicon);
+				profiles[i] = new UserProfile(profileData.id, profileData.name, profileData.imageURI,
 					(AvatarKind)state,
 					(UserLeaderboardIcon)lbicon);
 
-				if (!string.IsNullOrEmpty(JU.meta))
+				if (!string.IsNullOrEmpty(profileData.meta))
 				{
 					// Meta data is "key=value" pairs separated by ';', for example "k1=v1;k2=v2".
 					// A pair whose value contains '=' splits into more than two parts and is
 					// skipped with a warning.
-					string[] metaDatas = JU.meta.Split(';');
+					string[] metaDatas = profileData.meta.Split(';');
 					foreach (string metaPair in metaDatas)
 					{
 						string[] onePair = metaPair.Split('=');
 						if (onePair.Length == 2)
 						{
-							UPRs[i].SetCustomData(onePair[0], onePair[1]);
+							profiles[i].SetCustomData(onePair[0], onePair[1]);
 						}
 						else
 						{
-							GameLog.LogWarning("Error reading meta data for user: " + JU.meta);
+							GameLog.LogWarning("Error reading meta data for user: " + profileData.meta);
 						}
 					}
 				}
 			}
-			Callback(UPRs);
+			Callback(profiles);
 		}
 		else
 		{
@@ -604,7 +604,7 @@ public partial class SocialApiClient : MonoBehaviour
 		yield return StartCoroutine(SendRequest(Form, Pending, false));
 		JSON_DATA Response;
 		// Success only needs a valid, matching envelope, because no payload is expected.
-		bool Success = notify(Pending, REQUEST_VALUE_UPDATE_PROFILE, false, out Response);
+		bool Success = TryReadResponse(Pending, REQUEST_VALUE_UPDATE_PROFILE, false, out Response);
 		Callback(Success);
 	}
 
@@ -618,7 +618,7 @@ public partial class SocialApiClient : MonoBehaviour
 		PendingRequest Pending = new PendingRequest(Form);
 		yield return StartCoroutine(SendRequest(Form, Pending, false));
 		JSON_DATA Response;
-		bool Success = notify(Pending, REQUEST_VALUE_UPDATE_STATE, false, out Response);
+		bool Success = TryReadResponse(Pending, REQUEST_VALUE_UPDATE_STATE, false, out Response);
 		Callback(Success);
 	}
 
@@ -634,15 +634,15 @@ public partial class SocialApiClient : MonoBehaviour
         }
     }
 
-    private bool onWhat(LeaderboardScope filterOnWhat)
+    private bool IsSupportedFilter(LeaderboardScope filter)
     {
         // A filter passes only when it has both a ByTime bit and a ByUser bit set. Every other
         // combination is rejected and logged.
-        if ((filterOnWhat & LeaderboardScope.ByTime) == 0 || 
-			(filterOnWhat & LeaderboardScope.ByUser) == 0 || 
-			(filterOnWhat & LeaderboardScope.ByUser) == LeaderboardScope.Overall)
+        if ((filter & LeaderboardScope.ByTime) == 0 || 
+			(filter & LeaderboardScope.ByUser) == 0 || 
+			(filter & LeaderboardScope.ByUser) == LeaderboardScope.Overall)
         {
-            GameLog.LogError(LogCategory.Social, "ScoreFilter {0} not supported in PeldeNor API.", filterOnWhat);
+            GameLog.LogError(LogCategory.Social, "ScoreFilter {0} not supported in PeldeNor API.", filter);
             return false;
         }
         return true;
@@ -658,8 +658,8 @@ public partial class SocialApiClient : MonoBehaviour
 	#region Nested Types
 
 	/// <summary>
-	/// Carries a form through SendRequest. Done and ResponseText are read by notify after the send
-	/// coroutine has finished.
+	/// Carries a form through SendRequest. Done and ResponseText are read by TryReadResponse after
+	/// the send coroutine has finished.
 	/// </summary>
 	private class PendingRequest
 	{
