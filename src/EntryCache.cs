@@ -152,14 +152,14 @@ class EntryCache
     /// </summary>
     /// <param name="range">決定条件</param>
     /// <param name="criteria">条件ステータス</param>
-    /// <param name="options">回線方向</param>
+    /// <param name="platform">ソーシャルプラットフォーム</param>
     /// <returns>true:取得できた / false:取得できなかった</returns>
-	public bool HasFullPage(ScoreRange range, LeaderboardScope criteria, ISocialPlatform options)
+	public bool HasFullPage(ScoreRange range, LeaderboardScope criteria, ISocialPlatform platform)
     {
         //指定範囲に該当するものすべて
         var matches =
             from entry in this.entries
-            where ScoreFilters.Matches(entry.Value, criteria, options, true)
+            where ScoreFilters.Matches(entry.Value, criteria, platform, true)
             orderby entry.Key
             select entry;
 
@@ -192,13 +192,13 @@ class EntryCache
     /// 指定ステータス条件内のデータを取得する
     /// </summary>
     /// <param name="criteria">条件ステータス</param>
-    /// <param name="options">回線方向</param>
+    /// <param name="platform">ソーシャルプラットフォーム</param>
     /// <returns>指定ステータス条件内のデータ</returns>
-	public LeaderboardEntry FindFirstMatch(LeaderboardScope criteria, ISocialPlatform options)
+	public LeaderboardEntry FindFirstMatch(LeaderboardScope criteria, ISocialPlatform platform)
     {
         //指定範囲に該当するものすべて
         var matches = this.entries
-            .Where(entry => ScoreFilters.Matches(entry.Value, criteria, options))
+            .Where(entry => ScoreFilters.Matches(entry.Value, criteria, platform))
             .OrderBy(entry => entry.Value.Score, this.comparer);
 
         // First throws when nothing matches. Callers only get an entry when at least one entry
@@ -211,14 +211,14 @@ class EntryCache
     /// </summary>
 	/// <param name="range">決定条件</param>
     /// <param name="criteria">条件ステータス</param>
-    /// <param name="options">回線方向</param>
+    /// <param name="platform">ソーシャルプラットフォーム</param>
     /// <returns>指定ステータス条件内から取得したデータ</returns>
-	public List<LeaderboardEntry> GetPage(ScoreRange range, LeaderboardScope criteria, ISocialPlatform options)
+	public List<LeaderboardEntry> GetPage(ScoreRange range, LeaderboardScope criteria, ISocialPlatform platform)
     {
         //指定範囲に該当するものすべて
         var matches =
             from entry in this.entries
-            where ScoreFilters.Matches(entry.Value, criteria, options, true)
+            where ScoreFilters.Matches(entry.Value, criteria, platform, true)
             orderby entry.Key
             select entry;
 
