@@ -16,16 +16,16 @@ public class LocalUser : PlayerProfileBase, FetchedProfile, ILocalUser
   {
     // Increments and stores the counter before building the user, so each call yields a new id,
     // starting at 1.
-    int num = EncryptedPlayerPrefs.GetInt("localSocial_playerIndex", 0) + 1;
-    EncryptedPlayerPrefs.SetInt("localSocial_playerIndex", num);
-    return new LocalUser("Player " + num, num.ToString());
+    int playerIndex = EncryptedPlayerPrefs.GetInt("localSocial_playerIndex", 0) + 1;
+    EncryptedPlayerPrefs.SetInt("localSocial_playerIndex", playerIndex);
+    return new LocalUser("Player " + playerIndex, playerIndex.ToString());
   }
 
   public static LocalUser LoadCurrent()
   {
-    int num = EncryptedPlayerPrefs.GetInt("localSocial_playerIndex", 0);
+    int playerIndex = EncryptedPlayerPrefs.GetInt("localSocial_playerIndex", 0);
     // The default name is the one CreateNew gave: a stored counter of 3 gives "Player 3" with id "3".
-    return new LocalUser(EncryptedPlayerPrefs.GetString("localSocial_playerName", "Player " + num), num.ToString());
+    return new LocalUser(EncryptedPlayerPrefs.GetString("localSocial_playerName", "Player " + playerIndex), playerIndex.ToString());
   }
 
   protected override void SyncRemote(Action<bool> callback)

@@ -26,12 +26,12 @@ public class LocalUserCache : UserCacheBase
 
   protected override void LoadUsers(string[] userIds, System.Action<FetchedProfile[]> callback)
   {
-    FetchedProfile[] array = new FetchedProfile[userIds.Length];
+    FetchedProfile[] profiles = new FetchedProfile[userIds.Length];
     for (int i = 0; i < userIds.Length; i++)
     {
-      array[i] = new LocalUser("Player " + userIds[i], userIds[i]);
+      profiles[i] = new LocalUser("Player " + userIds[i], userIds[i]);
     }
-    callback.Invoke(array);
+    callback.Invoke(profiles);
   }
 
   public void SaveUser(LocalUser user)
@@ -51,34 +51,34 @@ public class LocalUserCache : UserCacheBase
     {
       return;
     }
-    int bestIndex = 0;
-    string nodeName = string.Empty;
+    int parsedId = 0;
+    string userName = string.Empty;
     string emailText = string.Empty;
     using (CsvFileReader csvFileReader = new CsvFileReader(csvPath))
     {
-      int num = 0;
+      int lineIndex = 0;
       CsvRow row = new CsvRow();
       // One reused row object; columns are id, name and optional email.
       while (csvFileReader.ReadRow(row))
       {
         // Name and email start empty on each row, so a short row takes nothing from the one before.
-        nodeName = string.Empty;
+        userName = string.Empty;
         emailText = string.Empty;
-        int num2 = 0;
-        bool flag = true;
+        int column = 0;
+        bool isValid = true;
         foreach (string item in row)
         {
-          if (num2 == 0)
+          if (column == 0)
           {
             // The first column must be an integer, which becomes the user id.
-            flag = flag && int.TryParse(item, out bestIndex);
+            isValid = isValid && int.TryParse(item, out parsedId);
           }
-          if (num2 == 1)
+          if (column == 1)
           {
-            nodeName = item;
-            flag = flag && !string.IsNullOrEmpty(item);
+            userName = item;
+            isValid = isValid && !string.IsNullOrEmpty(item);
           }
-          if (num2 == 2)
+          if (column == 2)
           {
             emailText = item;
             // Because || binds looser than &&, an email without "." is dropped even when empty,
@@ -88,14 +88,14 @@ public class LocalUserCache : UserCacheBase
               emailText = null;
             }
           }
-          num2++;
+          column++;
         }
         // A default style "Player " name is accepted only together with an email.
-        flag = flag && (!nodeName.StartsWith("Player ") || !string.IsNullOrEmpty(emailText));
-        if (flag)
+        isValid = isValid && (!userName.StartsWith("Player ") || !string.IsNullOrEmpty(emailText));
+        if (isValid)
         {
-          string userId = bestIndex.ToString();
-          LocalUser localUser = new LocalUser(nodeName, userId);
+          string userId = parsedId.ToString();
+          LocalUser localUser = new LocalUser(userName, userId);
           if (!string.IsNullOrEmpty(emailText))
           {
             localUser.SetCustomData("Email", emailText);
@@ -105,9 +105,9 @@ public class LocalUserCache : UserCacheBase
         else
         {
           // Reports the one-based row number.
-          GameLog.LogError("Failed to parse user name at line " + (num + 1));
+          GameLog.LogError("Failed to parse user name at line " + (lineIndex + 1));
         }
-        num++;
+        lineIndex++;
       }
     }
   }
