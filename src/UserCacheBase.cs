@@ -72,9 +72,9 @@ public abstract class UserCacheBase
   public void FetchUser(string userId, bool forceRefresh, System.Action<FetchedProfile> callback)
   {
     // A cached profile answers at once unless forceRefresh is set.
-    if (!forceRefresh && cachedProfiles.TryGetValue(userId, out var value))
+    if (!forceRefresh && cachedProfiles.TryGetValue(userId, out var cached))
     {
-      callback.Invoke(value);
+      callback.Invoke(cached);
       return;
     }
     // The first request after an idle period schedules the batch; later requests before it runs
@@ -85,13 +85,13 @@ public abstract class UserCacheBase
       {
         // The ids are read when the delayed call runs, so requests added during the delay join
         // this batch.
-        string[] array = new string[pendingCallbacks.Keys.Count];
-        pendingCallbacks.Keys.CopyTo(array, 0);
+        string[] userIds = new string[pendingCallbacks.Keys.Count];
+        pendingCallbacks.Keys.CopyTo(userIds, 0);
         // The batch takes its callbacks along, so a request made while it loads starts the next
         // batch.
         Dictionary<string, System.Action<FetchedProfile>> batch = pendingCallbacks;
         pendingCallbacks = new Dictionary<string, System.Action<FetchedProfile>>();
-        LoadUsers(array, delegate(FetchedProfile[] profiles)
+        LoadUsers(userIds, delegate(FetchedProfile[] profiles)
         {
           CacheUsers(profiles, batch);
         });
@@ -117,8 +117,7 @@ public abstract class UserCacheBase
   protected void CacheUsers(FetchedProfile[] profiles, Dictionary<string, System.Action<FetchedProfile>> callbacks = null)
   {
     callbacks = callbacks ?? pendingCallbacks;
-    FetchedProfile[] array = profiles;
-    foreach (FetchedProfile profile in array)
+    foreach (FetchedProfile profile in profiles)
     {
       if (!cachedProfiles.ContainsKey(profile.UserId))
       {
@@ -128,9 +127,9 @@ public abstract class UserCacheBase
       {
         cachedProfiles[profile.UserId] = profile;
       }
-      if (callbacks.TryGetValue(profile.UserId, out var value) && value != null)
+      if (callbacks.TryGetValue(profile.UserId, out var waiting) && waiting != null)
       {
-        value.Invoke(profile);
+        waiting.Invoke(profile);
       }
     }
     callbacks.Clear();
