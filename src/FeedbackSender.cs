@@ -27,13 +27,12 @@ internal class FeedbackSender
 		{
 			get
 			{
-                LinkedList<byte[]> allChunks = chunks;
                 if (lengthSelector == null)
                 {
                     lengthSelector = new System.Func<byte[], int>(GetLength);
                 }
                 // Sums the chunk lengths; an empty body gives 0.
-                return allChunks.Sum(lengthSelector);
+                return chunks.Sum(lengthSelector);
 			}
 		}
 
@@ -85,35 +84,35 @@ internal class FeedbackSender
 			callback = onComplete;
 			// The boundary is a dash run plus the current tick count in hex, so ticks of 255 end
 			// it with "ff". It must not occur inside any field value or image bytes.
-			string text = "----------------------------" + System.DateTime.Now.Ticks.ToString("x");
+			string boundary = "----------------------------" + System.DateTime.Now.Ticks.ToString("x");
 			System.Net.HttpWebRequest httpWebRequest = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(url);
-			httpWebRequest.ContentType = "multipart/form-data; boundary=" + text;
+			httpWebRequest.ContentType = "multipart/form-data; boundary=" + boundary;
 			httpWebRequest.Method = "POST";
 			httpWebRequest.KeepAlive = true;
 			body = new MultipartBody();
 			// Each part starts with CRLF and the boundary; {0} is the field name and {1} its
 			// value.
-			string text2 = "\r\n--" + text + "\r\nContent-Disposition: form-data; name=\"{0}\";\r\n\r\n{1}";
+			string fieldTemplate = "\r\n--" + boundary + "\r\nContent-Disposition: form-data; name=\"{0}\";\r\n\r\n{1}";
 			foreach (string item in fields.Keys)
 			{
-				string s = string.Format(text2, item, fields[item]);
-				byte[] fieldBytes = System.Text.Encoding.UTF8.GetBytes(s);
+				string fieldPart = string.Format(fieldTemplate, item, fields[item]);
+				byte[] fieldBytes = System.Text.Encoding.UTF8.GetBytes(fieldPart);
 				body.Append(fieldBytes);
 			}
-			string format = "\r\n--" + text + "\r\nContent-Disposition: form-data; name=\"{0}\"; filename=\"{1}\"\r\nContent-Type: image/jpeg\r\n\r\n";
-			int num = 0;
+			string fileTemplate = "\r\n--" + boundary + "\r\nContent-Disposition: form-data; name=\"{0}\"; filename=\"{1}\"\r\nContent-Type: image/jpeg\r\n\r\n";
+			int screenshotIndex = 0;
 			foreach (byte[] screenshot in screenshots)
 			{
 				// Every screenshot uses the field name "upfile"; only the file name is numbered:
 				// screenshot_0.jpg, screenshot_1.jpg, and so on.
-				string s2 = string.Format(format, "upfile", "screenshot_" + num + ".jpg");
-				byte[] headerBytes = System.Text.Encoding.UTF8.GetBytes(s2);
+				string fileHeader = string.Format(fileTemplate, "upfile", "screenshot_" + screenshotIndex + ".jpg");
+				byte[] headerBytes = System.Text.Encoding.UTF8.GetBytes(fileHeader);
 				body.Append(headerBytes);
 				body.Append(screenshot);
-				num++;
+				screenshotIndex++;
 			}
 			// The closing delimiter ends in "--" and has to be the last chunk.
-			body.Append(System.Text.Encoding.UTF8.GetBytes("\r\n--" + text + "--"));
+			body.Append(System.Text.Encoding.UTF8.GetBytes("\r\n--" + boundary + "--"));
 			// Set before the request stream is requested; it must equal the byte count WriteTo
 			// writes.
 			httpWebRequest.ContentLength = body.TotalLength;
@@ -132,9 +131,9 @@ internal class FeedbackSender
 		{
 			callback("Connection to server failed.\nMessage: " + ex.Message);
 		}
-		catch (System.Exception ex2)
+		catch (System.Exception ex)
 		{
-			callback("Sending feedback failed.\nMessage: " + ex2.Message);
+			callback("Sending feedback failed.\nMessage: " + ex.Message);
 		}
 	}
 
