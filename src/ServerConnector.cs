@@ -165,8 +165,7 @@ internal class ServerConnector : MonoBehaviour, FeedbackServiceBase
 		}
 		try
 		{
-			result = JsonUtility.FromJson<T>(text);
-			return result;
+			return JsonUtility.FromJson<T>(text);
 		}
 		catch (Exception e)
 		{
@@ -180,7 +179,7 @@ internal class ServerConnector : MonoBehaviour, FeedbackServiceBase
 		WWWForm form = new WWWForm();
 		RequestHolder state = new RequestHolder(form);
 		yield return StartCoroutine(SendRequest(form, state, requireData: false));
-		bool serviceOk = TryParseResponse(state, "serviceAvailable", requireData: false, out JSON_DATA parsed);
+		bool serviceOk = TryParseResponse(state, ServiceAvailableResponse, requireData: false, out JSON_DATA parsed);
 		UpdateServiceAvailability(serviceOk);
 	}
 
@@ -190,13 +189,13 @@ internal class ServerConnector : MonoBehaviour, FeedbackServiceBase
 	/// </summary>
 	private void UpdateServiceAvailability(bool succeeded)
 	{
-		bool flag = false;
+		bool changed = false;
 		if (IsServiceAvailable != succeeded)
 		{
 			IsServiceAvailable = succeeded;
-			flag = true;
+			changed = true;
 		}
-		Finish(flag);
+		Finish(changed);
 	}
 
 	/// <summary>
@@ -208,7 +207,7 @@ internal class ServerConnector : MonoBehaviour, FeedbackServiceBase
 	{
 		if (IsBusy)
 		{
-			GameLog.LogWarning((object)("Cannot run " + routine.GetType().Name + " because service is busy!"));
+			GameLog.LogWarning("Cannot run " + routine.GetType().Name + " because service is busy!");
 			return;
 		}
 		IsBusy = true;
@@ -252,26 +251,26 @@ internal class ServerConnector : MonoBehaviour, FeedbackServiceBase
 	private IEnumerator AuthenticateRoutine(bool isRegistration, FeedbackReport profile)
 	{
 		WWWForm form = new WWWForm();
-		form.AddField("request", "auth");
+		form.AddField(RequestField, AuthRequest);
 		if (isRegistration)
 		{
 			// Registration sends "default" when the device model is empty.
 			string value = (string.IsNullOrEmpty(profile.DeviceModel) ? "default" : profile.DeviceModel);
-			form.AddField("name", value);
+			form.AddField(NameField, value);
 		}
 		else
 		{
-			form.AddField("userID", userStore.UserId);
-			form.AddField("key", userStore.UserKey);
-			form.AddField("name", profile.DeviceModel);
-			form.AddField("email", profile.OperatingSystem);
-			form.AddField("socialID", profile.Version);
+			form.AddField(UserIdField, userStore.UserId);
+			form.AddField(KeyField, userStore.UserKey);
+			form.AddField(NameField, profile.DeviceModel);
+			form.AddField(EmailField, profile.OperatingSystem);
+			form.AddField(SocialIdField, profile.Version);
 		}
 		RequestHolder state = new RequestHolder(form);
 		yield return StartCoroutine(SendRequest(form, state, requireData: true));
 		if (isRegistration)
 		{
-			bool newUserOk = TryParseResponse(state, "newUser", requireData: true, out JSON_DATA parsed);
+			bool newUserOk = TryParseResponse(state, NewUserResponse, requireData: true, out JSON_DATA parsed);
 			if (newUserOk)
 			{
 				StoreCredentials(parsed.data);
@@ -280,7 +279,7 @@ internal class ServerConnector : MonoBehaviour, FeedbackServiceBase
 		}
 		else
 		{
-			bool successOk = TryParseResponse(state, "success", requireData: false, out JSON_DATA parsed);
+			bool successOk = TryParseResponse(state, SuccessResponse, requireData: false, out JSON_DATA parsed);
 			yield return StartCoroutine(NotifyResultRoutine(hasError: false, successOk, profile));
 		}
 	}
@@ -318,22 +317,22 @@ internal class ServerConnector : MonoBehaviour, FeedbackServiceBase
 	{
 		FeedbackReport reportData = (FeedbackReport)argument;
 		WWWForm form = new WWWForm();
-		form.AddField("request", "report");
-		form.AddField("userID", userStore.UserId);
-		form.AddField("category", ((int)reportData.Category).ToString());
-		form.AddField("platform", reportData.Title);
-		form.AddField("version", reportData.Body);
-		form.AddField("sysInfo", reportData.Language);
-		form.AddField("description", reportData.Contact);
+		form.AddField(RequestField, ReportRequest);
+		form.AddField(UserIdField, userStore.UserId);
+		form.AddField(CategoryField, ((int)reportData.Category).ToString());
+		form.AddField(PlatformField, reportData.Title);
+		form.AddField(VersionField, reportData.Body);
+		form.AddField(SysInfoField, reportData.Language);
+		form.AddField(DescriptionField, reportData.Contact);
 		// The screenshot part is added only when there is data, so reports without one are plain
 		// form posts.
 		if (reportData.Screenshot != null)
 		{
-			form.AddBinaryData("upfile", reportData.Screenshot);
+			form.AddBinaryData(UploadFileField, reportData.Screenshot);
 		}
 		RequestHolder state = new RequestHolder(form);
 		yield return StartCoroutine(SendRequest(form, state, requireData: false));
-		bool succeeded = TryParseResponse(state, "success", requireData: false, out JSON_DATA parsed);
+		bool succeeded = TryParseResponse(state, SuccessResponse, requireData: false, out JSON_DATA parsed);
 		OnReportSent(succeeded);
 	}
 
