@@ -75,7 +75,7 @@ internal class PageDownloader
 			fetchState.HttpResponse = (System.Net.HttpWebResponse)request.EndGetResponse(result);
 			System.IO.Stream responseStream = fetchState.HttpResponse.GetResponseStream();
 			fetchState.ResponseStream = responseStream;
-			System.IAsyncResult asyncResult = responseStream.BeginRead(fetchState.Buffer, 0, BufferSize, OnRead, fetchState);
+			responseStream.BeginRead(fetchState.Buffer, 0, BufferSize, OnRead, fetchState);
 			return;
 		}
 		catch (System.Net.WebException exception)
@@ -92,16 +92,16 @@ internal class PageDownloader
 		{
 			WebFetchState fetchState = (WebFetchState)result.AsyncState;
 			System.IO.Stream responseStream = fetchState.ResponseStream;
-			int num = responseStream.EndRead(result);
+			int bytesRead = responseStream.EndRead(result);
 			// A read of zero bytes marks end of stream; only then is the stream closed and the
 			// waiting caller released.
-			if (num > 0)
+			if (bytesRead > 0)
 			{
 				// Each chunk of up to 1024 bytes is decoded as UTF-8 and appended; the decoder keeps a
 				// character split across two chunks.
 				char[] chars = new char[BufferSize];
-				fetchState.TextBuilder.Append(chars, 0, fetchState.TextDecoder.GetChars(fetchState.Buffer, 0, num, chars, 0));
-				System.IAsyncResult asyncResult = responseStream.BeginRead(fetchState.Buffer, 0, BufferSize, OnRead, fetchState);
+				fetchState.TextBuilder.Append(chars, 0, fetchState.TextDecoder.GetChars(fetchState.Buffer, 0, bytesRead, chars, 0));
+				responseStream.BeginRead(fetchState.Buffer, 0, BufferSize, OnRead, fetchState);
 			}
 			else
 			{
