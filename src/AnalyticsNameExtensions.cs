@@ -9,10 +9,10 @@ public static class AnalyticsNameExtensions
 {
     #region Private Members
 
-    private static Dictionary<AnalyticsCollection.ParameterNames, string> _parameternames_first_cache;
-    private static Dictionary<AnalyticsCollection.ParameterNames, string> _parameternames_second_cache;
-    private static Dictionary<AnalyticsCollection.EventNames, string> _eventnames_first_cache;
-    private static Dictionary<AnalyticsCollection.EventNames, string> _eventnames_second_cache;
+    private static Dictionary<AnalyticsCollection.ParameterNames, string> _parameterKeyCache;
+    private static Dictionary<AnalyticsCollection.ParameterNames, string> _parameterCategoryCache;
+    private static Dictionary<AnalyticsCollection.EventNames, string> _eventKeyCache;
+    private static Dictionary<AnalyticsCollection.EventNames, string> _eventCategoryCache;
 
 	#endregion Private Members
 
@@ -21,21 +21,21 @@ public static class AnalyticsNameExtensions
 	#region Public Members
     public static string ToParameterKey(this AnalyticsCollection.ParameterNames pn)
     {
-        if (_parameternames_first_cache == null)
-            _parameternames_first_cache = new Dictionary<AnalyticsCollection.ParameterNames, string>();
+        if (_parameterKeyCache == null)
+            _parameterKeyCache = new Dictionary<AnalyticsCollection.ParameterNames, string>();
 
         string result = null;
 
         // The cache is filled on first use, so the split and camel-case conversion run at most
         // once per enum value.
-        if ( !_parameternames_first_cache.TryGetValue(pn, out result))
+        if ( !_parameterKeyCache.TryGetValue(pn, out result))
         {
             string asString = pn.ToString();
             // If the name holds no underscore, IndexOf gives -1 and the key becomes the whole
             // name.
-            int seperator = asString.IndexOf('_');
-            result = TextFormatter.SplitCamelCase(asString.Substring(seperator + 1), ' ');
-            _parameternames_first_cache.Add(pn, result);
+            int separatorIndex = asString.IndexOf('_');
+            result = TextFormatter.SplitCamelCase(asString.Substring(separatorIndex + 1), ' ');
+            _parameterKeyCache.Add(pn, result);
         }
 
         return result;
@@ -47,17 +47,17 @@ public static class AnalyticsNameExtensions
     /// </summary>
     public static string ToParameterCategory(this AnalyticsCollection.ParameterNames pn)
     {
-        if (_parameternames_second_cache == null)
-            _parameternames_second_cache = new Dictionary<AnalyticsCollection.ParameterNames, string>();
+        if (_parameterCategoryCache == null)
+            _parameterCategoryCache = new Dictionary<AnalyticsCollection.ParameterNames, string>();
 
         string result = null;
 
-        if (!_parameternames_second_cache.TryGetValue(pn, out result))
+        if (!_parameterCategoryCache.TryGetValue(pn, out result))
         {
             string asString = pn.ToString();
-            int seperator = asString.IndexOf('_');
-            result = TextFormatter.SplitCamelCase(asString.Substring(0, seperator), ' ');
-            _parameternames_second_cache.Add(pn, result);
+            int separatorIndex = asString.IndexOf('_');
+            result = TextFormatter.SplitCamelCase(asString.Substring(0, separatorIndex), ' ');
+            _parameterCategoryCache.Add(pn, result);
         }
 
         return result;
@@ -69,17 +69,17 @@ public static class AnalyticsNameExtensions
     /// </summary>
     public static string ToEventKey(this AnalyticsCollection.EventNames en)
     {
-        if (_eventnames_first_cache == null)
-            _eventnames_first_cache = new Dictionary<AnalyticsCollection.EventNames, string>();
+        if (_eventKeyCache == null)
+            _eventKeyCache = new Dictionary<AnalyticsCollection.EventNames, string>();
 
         string result = null;
 
-        if (!_eventnames_first_cache.TryGetValue(en, out result))
+        if (!_eventKeyCache.TryGetValue(en, out result))
         {
             string asString = en.ToString();
-            int seperator = asString.IndexOf('_');
-            result = TextFormatter.SplitCamelCase(asString.Substring(seperator + 1), ' ');
-            _eventnames_first_cache.Add(en, result);
+            int separatorIndex = asString.IndexOf('_');
+            result = TextFormatter.SplitCamelCase(asString.Substring(separatorIndex + 1), ' ');
+            _eventKeyCache.Add(en, result);
         }
 
         return result;
@@ -91,17 +91,17 @@ public static class AnalyticsNameExtensions
     /// </summary>
     public static string ToEventCategory(this AnalyticsCollection.EventNames en)
     {
-        if (_eventnames_second_cache == null)
-            _eventnames_second_cache = new Dictionary<AnalyticsCollection.EventNames, string>();
+        if (_eventCategoryCache == null)
+            _eventCategoryCache = new Dictionary<AnalyticsCollection.EventNames, string>();
 
         string result = null;
 
-        if (!_eventnames_second_cache.TryGetValue(en, out result))
+        if (!_eventCategoryCache.TryGetValue(en, out result))
         {
             string asString = en.ToString();
-            int seperator = asString.IndexOf('_');
-            result = TextFormatter.SplitCamelCase(asString.Substring(0, seperator), ' ');
-            _eventnames_second_cache.Add(en, result);
+            int separatorIndex = asString.IndexOf('_');
+            result = TextFormatter.SplitCamelCase(asString.Substring(0, separatorIndex), ' ');
+            _eventCategoryCache.Add(en, result);
         }
 
         return result;

@@ -10,7 +10,7 @@ public class EventSampler {
 	public EventSampler(int maxSamples) {
 		// The budget is raised by 25 percent. For example, 110 becomes 137.5.
 		_safeMax = maxSamples * SafeOffsetRatio;
-		_pottingRoundMax = 1f / _safeMax;
+		_inverseSafeMax = 1f / _safeMax;
 		// Starts the count at a quarter of maxSamples, so the first sends are already slightly
 		// thinned.
 		_sampleCount = Mathf.RoundToInt (maxSamples * InitialSampleRatio);
@@ -47,11 +47,10 @@ public class EventSampler {
 		// The random draw is raised to the power (safeMax minus count) divided by safeMax. As the
 		// count rises, the power falls toward 0 and the result rises toward 1, so fewer events
 		// pass. Once the count reaches safeMax, the result is 1 and no event passes again.
-		float power = Mathf.Min (_safeMax, _safeMax - _sampleCount) * _pottingRoundMax;
-		float result = Mathf.Pow (eval, power);
-		return result;
+		float power = Mathf.Min (_safeMax, _safeMax - _sampleCount) * _inverseSafeMax;
+		return Mathf.Pow (eval, power);
 	}
 	private float _safeMax = 1000f;
-	private float _pottingRoundMax = 0.001f;
+	private float _inverseSafeMax = 0.001f;
 	private int _sampleCount;
 }

@@ -144,7 +144,7 @@ public class GameAnalyticsService : AnalyticsServiceBase
                 _workingStringBuilder.Append(":").Append(_data[ParameterNames.Gameplay_Section]);
                 _workingStringBuilder.Append(":").Append(eventName.ToEventKey());
                 DispatchEventToService(_workingStringBuilder.ToString());
-                float pointer = 0f;
+                float numericValue = 0f;
                 foreach (KeyValuePair<ParameterNames, object> kvp in _data)
                 {
                     // Only non-string values are sent as numeric events; each gets a name of the
@@ -160,21 +160,21 @@ public class GameAnalyticsService : AnalyticsServiceBase
                             System.Type t = kvp.Value.GetType();
                             // float, int, long and double become the float value, a bool 1 or 0;
                             // any other type is warned about but still sent with the previous value
-                            // of pointer, or 0 the first time.
+                            // of numericValue, or 0 the first time.
                             if (t == typeof(float))
-                                pointer = (float)kvp.Value;
+                                numericValue = (float)kvp.Value;
                             else if (t == typeof(int))
-                                pointer = (int)kvp.Value;
+                                numericValue = (int)kvp.Value;
                             else if (t == typeof(long))
-                                pointer = (long)kvp.Value;
+                                numericValue = (long)kvp.Value;
                             else if (t == typeof(double))
-                                pointer = (float)(double)kvp.Value;
+                                numericValue = (float)(double)kvp.Value;
                             else if (t == typeof(bool))
-                                pointer = (bool)kvp.Value ? 1f : 0f;
+                                numericValue = (bool)kvp.Value ? 1f : 0f;
                             else
                                 GameLog.LogWarning("Unsupported type for GameAnalytics tracking: {0}", t.Name);
                             _workingStringBuilder.Append(":").Append(kvp.Key.ToParameterKey());
-                            DispatchEventToService(_workingStringBuilder.ToString(), kvp.Key, pointer);
+                            DispatchEventToService(_workingStringBuilder.ToString(), kvp.Key, numericValue);
                         }
                         else
                         {

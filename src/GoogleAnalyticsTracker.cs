@@ -242,12 +242,12 @@ public class GoogleAnalyticsTracker : AnalyticsServiceBase {
 	/// rounded. For example, 3.456 with 2 decimals is sent as 346.
 	/// </summary>
 	private void SetFloatMetric(EventHitBuilder builder, CustomMetricIndex metric, object value, int decimals) {
-		float num = (float)value;
+		float scaled = (float)value;
 		// Google Analytics doesn't have double type, Integer only
 		for (int j = 0; j < decimals; j++) {
-			num *= 10;
+			scaled *= 10;
 		}
-		builder.SetCustomMetric((int)metric, Mathf.RoundToInt(num).ToString());
+		builder.SetCustomMetric((int)metric, Mathf.RoundToInt(scaled).ToString());
 	}
 
 	private void SetDimension(EventHitBuilder builder, CustomDimensionIndex dimension, object value) {

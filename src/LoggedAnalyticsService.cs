@@ -59,17 +59,17 @@ public class LoggedAnalyticsService : AnalyticsServiceBase
 	{
         // Parameters are keyed by their display key, so two enum values that give the same key
         // collide here.
-        string eventname = name.ToParameterKey();
+        string parameterKey = name.ToParameterKey();
 
 		// A duplicate name is logged and the first value kept, rather than throwing as the live
 		// service does.
-		if (_data.ContainsKey(eventname))
+		if (_data.ContainsKey(parameterKey))
 		{
-			GameLog.LogError(LogCategory.Analytics, "Parameter already in data list: {0}", eventname);
+			GameLog.LogError(LogCategory.Analytics, "Parameter already in data list: {0}", parameterKey);
 		}
 		else
         {
-		    _data.Add(eventname, ob);
+		    _data.Add(parameterKey, ob);
 		}
 	}
 

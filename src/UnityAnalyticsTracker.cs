@@ -26,11 +26,11 @@ public class UnityAnalyticsTracker : AnalyticsServiceBase {
 		private set { _sendCount = value; }
 	}
 	public void AddParameter(ParameterNames parameterName, object value) {
-		string text = AnalyticsNameExtensions.ToParameterKey(parameterName);
-		if (_parameters.ContainsKey (text)) {
-			GameLog.LogError (LogCategory.Analytics, "Parameter already in data list: {0}", text);
+		string parameterKey = AnalyticsNameExtensions.ToParameterKey(parameterName);
+		if (_parameters.ContainsKey (parameterKey)) {
+			GameLog.LogError (LogCategory.Analytics, "Parameter already in data list: {0}", parameterKey);
 		} else {
-			_parameters.Add (text, value);
+			_parameters.Add (parameterKey, value);
 		}
 	}
 
@@ -59,11 +59,11 @@ public class UnityAnalyticsTracker : AnalyticsServiceBase {
 
 	public void SendEvent(EventNames eventName, AnalyticsEventData eventData) {
 		if (_sampler.ShouldSend(eventData)) {
-			string text = AnalyticsNameExtensions.ToEventKey(eventName);
+			string eventKey = AnalyticsNameExtensions.ToEventKey(eventName);
 			// The same dictionary is handed over and then cleared right after, so the send must
 			// use its contents before this method returns.
-			Analytics.CustomEvent(text, _parameters);
-			GameLog.Log (LogCategory.Analytics, "Send Event: {0}", text);
+			Analytics.CustomEvent(eventKey, _parameters);
+			GameLog.Log (LogCategory.Analytics, "Send Event: {0}", eventKey);
 			EventCount++;
 		}
 
@@ -73,9 +73,9 @@ public class UnityAnalyticsTracker : AnalyticsServiceBase {
 	public void SendHeatmapEvent(EventNames eventName, Vector3 position, float time, float rotation, AnalyticsEventData eventData) {
 		if (_sampler.ShouldSend(eventData)) {
 			// Send log to server if only it is allowed by sampling rate
-			string text = AnalyticsNameExtensions.ToEventKey(eventName);
-			HeatmapEvent.Send(text, position, time, rotation, _parameters);
-			GameLog.Log (LogCategory.Analytics, "Send HeatmapEvent: {0}", text);
+			string eventKey = AnalyticsNameExtensions.ToEventKey(eventName);
+			HeatmapEvent.Send(eventKey, position, time, rotation, _parameters);
+			GameLog.Log (LogCategory.Analytics, "Send HeatmapEvent: {0}", eventKey);
 			EventCount++;
 		}
 
@@ -85,9 +85,9 @@ public class UnityAnalyticsTracker : AnalyticsServiceBase {
 	public void SendHeatmapEvent(EventNames eventName, Vector3 position, Vector3 destination, float time, AnalyticsEventData eventData) {
 		if (_sampler.ShouldSend(eventData)) {
 			// Send log to server if only it is allowed by sampling rate
-			string text = AnalyticsNameExtensions.ToEventKey(eventName);
-			HeatmapEvent.Send(text, position, destination, time, _parameters);
-			GameLog.Log (LogCategory.Analytics, "Send HeatmapEvent: {0}", text);
+			string eventKey = AnalyticsNameExtensions.ToEventKey(eventName);
+			HeatmapEvent.Send(eventKey, position, destination, time, _parameters);
+			GameLog.Log (LogCategory.Analytics, "Send HeatmapEvent: {0}", eventKey);
 			EventCount++;
 		}
 
@@ -97,9 +97,9 @@ public class UnityAnalyticsTracker : AnalyticsServiceBase {
 	public void SendHeatmapEvent(EventNames eventName, Transform target, float time, AnalyticsEventData eventData) {
 		if (_sampler.ShouldSend(eventData)) {
 			// Send log to server if only it is allowed by sampling rate
-			string text = AnalyticsNameExtensions.ToEventKey(eventName);
-			HeatmapEvent.Send(text, target, time, _parameters);
-			GameLog.Log (LogCategory.Analytics, "Send HeatmapEvent: {0}", text);
+			string eventKey = AnalyticsNameExtensions.ToEventKey(eventName);
+			HeatmapEvent.Send(eventKey, target, time, _parameters);
+			GameLog.Log (LogCategory.Analytics, "Send HeatmapEvent: {0}", eventKey);
 			EventCount++;
 		}
 
