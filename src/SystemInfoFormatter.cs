@@ -44,7 +44,7 @@ public static class SystemInfoFormatter {
 			builder.Append("{");
 		}
 		// Marks the next field as the first, so no comma or newline is written before it.
-		storeComma = true;
+		isFirstField = true;
 		// Delegates are cached in static fields so each call does not allocate a fresh one from
 		// the method group.
 		if (jsonFieldHandler == null) {
@@ -109,10 +109,10 @@ public static class SystemInfoFormatter {
 		if (asJson) {
 			builder.Append("}");
 		}
-		string reportJson = builder.ToString();
+		string report = builder.ToString();
 		// The builder is emptied after copying, so the big text is not held between calls.
 		builder.Length = 0;
-		return reportJson;
+		return report;
 	}
 	
 	/// <summary>
@@ -122,11 +122,11 @@ public static class SystemInfoFormatter {
 	static void AppendJsonField(string key, string value)
 	{
 		// True only before the first field; every field after it is preceded by a comma.
-		if (!storeComma) {
+		if (!isFirstField) {
 			builder.Append(",");
 		}
 		builder.Append("\"").Append(key).Append("\":\"").Append(value).Append("\"");
-		storeComma = false;
+		isFirstField = false;
 	}
 	
 	/// <summary>
@@ -134,7 +134,7 @@ public static class SystemInfoFormatter {
 	/// </summary>
 	static void AppendJsonField(string key, List<string> values)
 	{
-		if (!storeComma) {
+		if (!isFirstField) {
 			builder.Append(",");
 		}
 		builder.Append("\"").Append(key).Append("\":[");
@@ -145,7 +145,7 @@ public static class SystemInfoFormatter {
 			builder.Append("\"").Append(values[i]).Append("\"");
 		}
 		builder.Append("]");
-		storeComma = false;
+		isFirstField = false;
 	}
 	
 	/// <summary>
@@ -153,11 +153,11 @@ public static class SystemInfoFormatter {
 	/// </summary>
 	static void AppendTextField(string key, string value)
 	{
-		if (!storeComma) {
+		if (!isFirstField) {
 			builder.Append("\n");
 		}
 		builder.Append(key).Append(": ").Append(value);
-		storeComma = false;
+		isFirstField = false;
 	}
 	
 	/// <summary>
@@ -165,15 +165,15 @@ public static class SystemInfoFormatter {
 	/// </summary>
 	static void AppendTextField(string key, List<string> values)
 	{
-		if (!storeComma) {
+		if (!isFirstField) {
 			builder.Append("\n");
 		}
 		builder.Append(key).Append(":\n");
 		for (int i = 0; i < values.Count; i++) {
 			builder.Append("\t- ").Append(values[i]).Append("\n");
 		}
-		storeComma = false;
+		isFirstField = false;
 	}
 	
-	static bool storeComma = true;
+	static bool isFirstField = true;
 }
