@@ -13,9 +13,9 @@ public class UserProfile : PlayerProfileBase, FetchedProfile, ILocalUser
         UserId = id;
     }
 
-    public UserProfile(string id, string name, string activeID, AvatarKind kind, Pelnevia.Framework.Social.UserLeaderboardIcon leaderboardIcon)
+    public UserProfile(string id, string name, string title, AvatarKind kind, Pelnevia.Framework.Social.UserLeaderboardIcon leaderboardIcon)
     {
-        Initialize(id, name, activeID, kind, leaderboardIcon);
+        Initialize(id, name, title, kind, leaderboardIcon);
     }
 
     public UserProfile(FetchedProfile copyPlayer)
