@@ -3,25 +3,25 @@ using Pelnevia.Framework.Feedback;
 
 internal class FeedbackReport
 {
-	public FeedbackReport(FeedbackCategory category, string title, string body, string contact, string version, string deviceModel, string operatingSystem, string language)
+	public FeedbackReport(FeedbackCategory category, string platform, string buildVersion, string description, string version, string deviceModel, string email, string language)
 	{
 		Category = category;
-		Title = title;
-		Body = body;
-		Contact = contact;
+		Platform = platform;
+		BuildVersion = buildVersion;
+		Description = description;
 		Version = version;
 		DeviceModel = deviceModel;
-		OperatingSystem = operatingSystem;
+		Email = email;
 		Language = language;
 	}
 
 	public FeedbackCategory Category { get; private set; }
-	public string Title { get; private set; }
-	public string Body { get; private set; }
-	public string Contact { get; private set; }
+	public string Platform { get; private set; }
+	public string BuildVersion { get; private set; }
+	public string Description { get; private set; }
 	public string Version { get; private set; }
 	public string DeviceModel { get; private set; }
-	public string OperatingSystem { get; private set; }
+	public string Email { get; private set; }
 	public string Language { get; private set; }
 	/// <summary>
 	/// Stays null until AttachScreenshot is called.

@@ -32,8 +32,6 @@ public class FeedbackSender2 : UnityEngine.MonoBehaviour
         string buildVersion = BuildInfo.Version;
 
         PendingFeedback pending = new PendingFeedback();
-
-        pending = new PendingFeedback();
         pending.Request = new FeedbackReport(category, platform, buildVersion, description, title, reproductionSteps, email, expectedResults);
         pending.Screenshot = screenshot;
         pending.AttachScreenshot = attachScreenshot;

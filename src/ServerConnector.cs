@@ -263,7 +263,7 @@ internal class ServerConnector : MonoBehaviour, FeedbackServiceBase
 			form.AddField(UserIdField, userStore.UserId);
 			form.AddField(KeyField, userStore.UserKey);
 			form.AddField(NameField, profile.DeviceModel);
-			form.AddField(EmailField, profile.OperatingSystem);
+			form.AddField(EmailField, profile.Email);
 			form.AddField(SocialIdField, profile.Version);
 		}
 		RequestHolder state = new RequestHolder(form);
@@ -320,10 +320,10 @@ internal class ServerConnector : MonoBehaviour, FeedbackServiceBase
 		form.AddField(RequestField, ReportRequest);
 		form.AddField(UserIdField, userStore.UserId);
 		form.AddField(CategoryField, ((int)reportData.Category).ToString());
-		form.AddField(PlatformField, reportData.Title);
-		form.AddField(VersionField, reportData.Body);
+		form.AddField(PlatformField, reportData.Platform);
+		form.AddField(VersionField, reportData.BuildVersion);
 		form.AddField(SysInfoField, reportData.Language);
-		form.AddField(DescriptionField, reportData.Contact);
+		form.AddField(DescriptionField, reportData.Description);
 		// The screenshot part is added only when there is data, so reports without one are plain
 		// form posts.
 		if (reportData.Screenshot != null)
