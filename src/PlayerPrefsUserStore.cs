@@ -4,18 +4,18 @@ using UnityEngine;
 /// Credentials are held in encrypted prefs under per-game key names.
 /// </summary>
 public class PlayerPrefsUserStore : IUserStore {
-    private string _playerKey;
+    private string _userIdKey;
     private string _userKey;
 
     public PlayerPrefsUserStore(string gameKey) {
         _userKey = "pelneviaSocial_" + gameKey + "_userKey";
-        _playerKey = "pelneviaSocial_" + gameKey + "_userID";
+        _userIdKey = "pelneviaSocial_" + gameKey + "_userID";
 
         // Migrate data
-        if (PlayerPrefs.HasKey(_playerKey) && PlayerPrefs.HasKey(_userKey)) {
-            UserId = PlayerPrefs.GetString(_playerKey);
+        if (PlayerPrefs.HasKey(_userIdKey) && PlayerPrefs.HasKey(_userKey)) {
+            UserId = PlayerPrefs.GetString(_userIdKey);
             UserKey = PlayerPrefs.GetString(_userKey);
-            PlayerPrefs.DeleteKey(_playerKey);
+            PlayerPrefs.DeleteKey(_userIdKey);
             PlayerPrefs.DeleteKey(_userKey);
         }
     }
@@ -25,8 +25,8 @@ public class PlayerPrefsUserStore : IUserStore {
     /// </summary>
     public string UserId {
         // Returns null when nothing is stored, which Login treats as no user.
-        get { return EncryptedPlayerPrefs.GetString(_playerKey, null); }
-        set { EncryptedPlayerPrefs.SetString(_playerKey, value); }
+        get { return EncryptedPlayerPrefs.GetString(_userIdKey, null); }
+        set { EncryptedPlayerPrefs.SetString(_userIdKey, value); }
     }
 
     public string UserKey {
