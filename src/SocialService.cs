@@ -269,17 +269,17 @@ public class SocialService : ISocialPlatform
         _activePlayer.SyncIfDirty(callback);
     }
 
-    public ILeaderboard GetLeaderboard(string leaderboardKey, CacheStorage metadata)
+    public ILeaderboard GetLeaderboard(string leaderboardKey, CacheStorage storage)
     {
         ILeaderboard board;
-        // Returns the cached board for a known key; metadata passed later for the same key is
+        // Returns the cached board for a known key; a storage passed later for the same key is
         // ignored.
         if (_globalLeaderboards.TryGetValue(leaderboardKey, out board))
         {
             return board;
         }
 
-        board = new Leaderboard(leaderboardKey, metadata, this);
+        board = new Leaderboard(leaderboardKey, storage, this);
         _globalLeaderboards.Add(leaderboardKey, board);
         return board;
     }
