@@ -68,10 +68,10 @@ public class SocialService : ISocialPlatform
         IsAuthenticated = false;
 
         // Early out if we currently have no key
-        string userKey = _playerKeys.UserId;
+        string userId = _playerKeys.UserId;
         // No stored id means first run or cleared credentials, so a fresh anonymous player is
         // requested.
-        if (string.IsNullOrEmpty(userKey))
+        if (string.IsNullOrEmpty(userId))
         {
             CreateNewPlayer(callback);
         }
@@ -81,7 +81,7 @@ public class SocialService : ISocialPlatform
         {
             // Increase the rotation key
             _playerReworked++;
-            CreateLocalPlayer(userKey, _playerKeys.UserKey, delegate (bool success)
+            CreateLocalPlayer(userId, _playerKeys.UserKey, delegate (bool success)
             {
                 if (success)
                 {
