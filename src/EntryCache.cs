@@ -64,7 +64,7 @@ class EntryCache
         this.entries = new Dictionary<long, LeaderboardEntry>(500);
 
         this.comparer = new DirectionComparer(sortOrder);
-        // Holds the opposite order. No method shown here uses it.
+        // Holds the opposite order. No method uses it.
         this.reverseComparer = new DirectionComparer(sortOrder == CacheStorage.Ascending ? CacheStorage.Descending : CacheStorage.Ascending);
     }
 
