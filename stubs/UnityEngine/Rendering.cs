@@ -113,7 +113,7 @@ namespace UnityEngine
 		/// <summary>A 16-bit index buffer holds no index above 65535: such triangles are refused with an error.</summary>
 		public void SetTriangles(List<int> values, int submesh)
 		{
-			if (indexFormat == IndexFormat.UInt16 && values.Exists(i => i > 65535)) { Debug.LogError("Mesh.SetTriangles: an index is above 65535 with a 16-bit index format."); return; }
+			if (indexFormat == IndexFormat.UInt16 && values.Exists(i => i > ushort.MaxValue)) { Debug.LogError("Mesh.SetTriangles: an index is above 65535 with a 16-bit index format."); return; }
 			triangles = values.ToArray();
 		}
 		public void RecalculateBounds()
